@@ -1,0 +1,5 @@
+namespace galnoVo.Maui.AppSource.AppFonts;
+
+public partial class FontIcon
+{
+}

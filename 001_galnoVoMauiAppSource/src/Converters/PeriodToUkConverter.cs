@@ -1,0 +1,28 @@
+using galnoVo.Maui.AppSource.Models;
+using System.Globalization;
+
+namespace galnoVo.Maui.AppSource.Converters;
+
+public class PeriodToUkConverter : IValueConverter
+{
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        var collection = value as IEnumerable<object>;
+        string result = "";
+        if (collection == null)
+        {
+            return result;
+        }
+
+        foreach (var item in collection)
+        {
+            result = string.Format("УК: {0}", ((PayDebtModel)item).UkName);
+        }
+        return result;
+    }
+
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        throw new NotSupportedException();
+    }
+}

@@ -1,0 +1,5 @@
+namespace galnoVo.Maui.AppSource.Customs;
+
+public class BorderlessEntry : Entry
+{
+}

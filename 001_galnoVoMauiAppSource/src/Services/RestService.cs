@@ -1,0 +1,461 @@
+using galnoVo.Maui.AppSource.Controls;
+using galnoVo.Maui.AppSource.Models;
+using galnoVo.Maui.AppSource.SettingsStorage;
+using Microsoft.Maui.Controls;
+using Newtonsoft.Json;
+using System.Collections.ObjectModel;
+using System.Net;
+using System.Net.Http. Headers;
+using System.Text;
+
+namespace galnoVo.Maui.AppSource.Services
+{
+    public class RestService : IRestService
+    {
+        string webUrlSignUp;
+
+        string webUrlSignIn;
+
+        string webUrlGetToken;
+
+        string webUrlGetAddress;
+
+        string webUrlAddAddress;
+
+        string webUrlDeleteAddress;
+
+        string webUrlGetAddressList;
+
+        string webUrlGetPays;
+
+        string webUrlGetDebt;
+
+        string webUrlGetPayDebt;
+
+        string webUrlGetCount;
+
+        string webUrlGetCounters;
+
+        string webUrlSetCounters;
+
+        string webUrlSetPrepay;
+
+        string webUrlSetMkPay;
+
+        string webUrlGetUKInfo;
+
+        string webUrlSetUserName;
+
+        string webUrlSetUserEmail;
+
+        string periodString;
+
+        string extsString;
+
+        /// <summary>
+        /// Static, so every RestService instance shares one cached token.
+        /// </summary>
+        static AccessTokenModel _accessToken;
+
+        public async Task<SignResultModel> SignUp(string login, string password)
+        {
+            var json = JsonConvert.SerializeObject(new SignUpContent { Method = "mobcreate", Login = login, Password = password });
+
+            //Add data to request
+            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+
+            string apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+
+            using var client = new HttpClient();
+
+            var result = await client.PostAsync(new Uri(apiUrl), contentLength);
+
+            // Any status other than 200 gives null rather than an exception; callers must handle
+            // null.
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<SignResultModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        public async Task<SignResultModel> SignIn(string login, string password)
+        {
+            // Clears the cached token so that a new sign-in never reuses the previous account's
+            // token.
+            _accessToken = null;
+            string json = JsonConvert.SerializeObject(new SignInContent { Method = "mobauth", Login = login, Password = password });
+
+            //Add data to request
+            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+
+            string apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            using var client = new HttpClient();
+
+            var result = await client.PostAsync(new Uri(apiUrl), contentLength);
+
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<SignResultModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        public async Task<AccessTokenModel> GetAccessToken()
+        {
+            // Reuses the cached token until it is within five minutes of expiry, to avoid a token
+            // request on every call. See AccessTokenModel.Expired.
+            if (_accessToken is { Expired: false })
+            {
+                return _accessToken;
+            }
+
+            // Any failure leaves null in the cache, so the next call fetches again. Callers that
+            // read .Token will throw on null.
+            _accessToken = await FetchToken();
+
+            return _accessToken;
+        }
+
+        public async Task<AccessTokenModel> FetchToken()
+        {
+            // The token request uses the stored auth id, so it only succeeds after sign-in has
+            // saved SettingsApp.Auth_AuthId.
+            webUrlGetToken = $"https://www.housing-portal.example/portal5/app_hint.php?t=token&v={SettingsApp.Auth_AuthId}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetToken).GetAwaiter().GetResult();
+
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<AccessTokenModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        /// <summary>
+        /// Each level of the address choice depends on the one before it: houses need
+        /// Address_StreetId and flats need Address_HouseId to be set already.
+        /// </summary>
+        public async Task<ObservableCollection<AddressModel>> GetAddress(AddressType addressType)
+        {
+            switch (addressType)
+            {
+                case AddressType.Street:
+                    webUrlGetAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=street&k={GetAccessToken().Result.Token}";
+                    break;
+                case AddressType.House:
+                    webUrlGetAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=house&v={SettingsApp.Address_StreetId}&k={GetAccessToken().Result.Token}";
+                    break;
+                case AddressType.Flat:
+                    webUrlGetAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=flat&v={SettingsApp.Address_HouseId}&k={GetAccessToken().Result.Token}";
+                    break;
+            }
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetAddress).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<AddressModel>>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+
+        public async Task<ApiResultModel> AddAddress(string password)
+        {
+            // The request body uses short keys (t, v, k, pass) set by AddAddressContent; the flat
+            // comes from Address_FlatId.
+            var json = JsonConvert.SerializeObject(new AddAddressContent { Method = "mobadd", FlatId = SettingsApp.Address_FlatId, Token = GetAccessToken().Result.Token, Password = password });
+
+            //Add data to request
+            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+
+            string apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            using var client = new HttpClient();
+
+            var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
+
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ApiResultModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        /// <summary>
+        /// Deletes the flat given by flatId, not the one in SettingsApp.
+        /// </summary>
+        public async Task<ApiResultModel> DeleteAddress(string flatId) //метод удаления жилых помещений
+        {
+            webUrlDeleteAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=mobdel&v={flatId}&k={GetAccessToken().Result.Token}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlDeleteAddress).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ApiResultModel>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+        public async Task<ObservableCollection<AccountAddressModel>> GetAddressesList()
+        {
+            webUrlGetAddressList = $"https://www.housing-portal.example/portal5/app_hint.php?t=moblist&k={GetAccessToken().Result.Token}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetAddressList).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                string text = await result.Content.ReadAsStringAsync();
+                
+                // The list call alone catches JSON errors and returns null, which covers a reply
+                // that is not a list.
+                try
+                {
+                    return JsonConvert.DeserializeObject<ObservableCollection<AccountAddressModel>>(text);
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+            
+            return null;
+        }
+        
+        /// <summary>
+        /// This and the following per-flat calls all read SettingsApp.Address_FlatId, so a flat
+        /// must be selected first.
+        /// </summary>
+        public async Task<ObservableCollection<PaysModel>> GetPays()
+        {
+            webUrlGetPays = $"https://www.housing-portal.example/portal5/app_hint.php?t=pays&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetPays).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<PaysModel>>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+        public async Task<ObservableCollection<DebtModel>> GetDebt()
+        {
+            webUrlGetDebt = $"https://www.housing-portal.example/portal5/app_hint.php?t=debt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetDebt).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<DebtModel>>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+        public async Task<ObservableCollection<PayDebtModel>> GetPayDebt()
+        {
+            webUrlGetPayDebt = $"https://www.housing-portal.example/portal5/app_hint.php?t=paydebt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetPayDebt).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<PayDebtModel>>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+        public async Task<ObservableCollection<CountModel>> GetCount()
+        {
+            webUrlGetCount = $"https://www.housing-portal.example/portal5/app_hint.php?t=count&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetCount).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<CountModel>>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+       
+        public async Task<ObservableCollection<CountersModel>> GetCounters()
+        {
+            webUrlGetCounters = $"https://www.housing-portal.example/portal5/app_hint.php?t=counters&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlGetCounters).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<CountersModel>>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+        /// <summary>
+        /// crc and num are passed through unchanged from the counter data to the server.
+        /// </summary>
+        public async Task<ApiResultModel> SetCounters(string volume, int num, string crc, string counterId)
+        {
+            // volume comes in as text that may use a comma as the decimal separator; it is sent
+            // with a dot, so "12,5" becomes "12.5".
+            webUrlSetCounters = $"https://www.housing-portal.example/portal5/app_hint.php?t=setcounter&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&volume={volume.ToString().Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlSetCounters).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ApiResultModel>(await result.Content.ReadAsStringAsync());
+            }
+            
+            return null;
+        }
+        
+        public async Task<ObservableCollection<PayDebtModel>> SetPrepay(string sum, string[] periods = null, string[] exts = null)
+        {
+            // periods and exts must both be non-null arrays; the default null makes Length throw.
+            // When both are empty, no branch runs and the URL from the previous call is sent
+            // again.
+            if(periods.Length == 0 && exts.Length != 0)
+            {
+                // Joins the items with commas, so ["a","b"] becomes "a,b". Aggregate is only
+                // reached with at least one item, since it throws on an empty array.
+                extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
+                webUrlSetPrepay = $"https://www.housing-portal.example/portal5/app_hint.php?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum}";
+            }
+            if(periods.Length != 0 && exts.Length == 0)
+            {
+                periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
+                webUrlSetPrepay = $"https://www.housing-portal.example/portal5/app_hint.php?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum}";
+            }
+            if (periods.Length != 0 && exts.Length != 0)
+            {
+                periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
+                extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
+                webUrlSetPrepay = $"https://www.housing-portal.example/portal5/app_hint.php?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum}";
+            }
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlSetPrepay).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<PayDebtModel>>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        public async Task<PaymentLinkModel> SetMkPay(decimal? sum, string paymentType, string[] periods = null, string[] exts = null)
+        {
+            // The same rules apply as in SetPrepay: null arrays throw, and two empty arrays reuse
+            // the previous webUrlSetMkPay.
+            if(periods.Length == 0 && exts.Length != 0)
+            {
+                extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
+                // The comma in sum is replaced so a decimal separator from the current culture
+                // reaches the server as a dot, for example 1234,50 becomes 1234.50. A null sum
+                // gives an empty value.
+                webUrlSetMkPay = $"https://www.housing-portal.example/portal5/app_hint.php?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+            }
+            if(periods.Length != 0 && exts.Length == 0)
+            {
+                periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
+                webUrlSetMkPay = $"https://www.housing-portal.example/portal5/app_hint.php?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+            }
+            if (periods.Length != 0 && exts.Length != 0)
+            {
+                periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
+                extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
+                webUrlSetMkPay = $"https://www.housing-portal.example/portal5/app_hint.php?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+            }
+            
+            var client = new HttpClient();
+            var result = client.GetAsync(webUrlSetMkPay).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<PaymentLinkModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        public async Task<ObservableCollection<AboutUKModel>> GetUKInfo()
+        {
+            webUrlGetUKInfo = $"https://www.housing-portal.example/portal5/app_hint.php?t=info&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
+            
+            var client = new HttpClient();
+                
+            var result = client.GetAsync(webUrlGetUKInfo).GetAwaiter().GetResult();
+            
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<AboutUKModel>>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        public async Task<ApiResultModel> SetUserName(string userName)
+        {
+            // SetUserName and SetUserEmail share one method and differ only in UserInfoType,
+            // either "name" or "mail".
+            var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userName, Token = GetAccessToken().Result.Token, UserInfoType = "name"});
+            
+            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+
+            var apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            using var client = new HttpClient();
+
+            var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
+
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ApiResultModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+        
+        public async Task<ApiResultModel> SetUserEmail(string userEmail)
+        {
+            var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userEmail, Token = GetAccessToken().Result.Token, UserInfoType = "mail"});
+            
+            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+
+            var apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            using var client = new HttpClient();
+
+            var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
+
+            if (result.StatusCode == HttpStatusCode.OK)
+            {
+                return JsonConvert.DeserializeObject<ApiResultModel>(await result.Content.ReadAsStringAsync());
+            }
+
+            return null;
+        }
+    }
+}

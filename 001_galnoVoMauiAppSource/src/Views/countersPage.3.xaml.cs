@@ -1,0 +1,63 @@
+using AiForms.Dialogs;
+using galnoVo.Maui.AppSource.Models;
+using galnoVo.Maui.AppSource.ViewModels;
+using galnoVo.Maui.Classes;
+using Microsoft.Maui.Controls.Shapes;
+using DevExpress.Maui.DataGrid;
+using galnoVo.Framework;
+using InputKit.Shared.Controls;
+using static Microsoft.Maui.ApplicationModel.Permissions;
+using Microsoft.Maui.Devices;
+using Android.Util;
+using static Microsoft.Maui.ApplicationModel.Platform;
+using galnoVo.Maui.Resources.Languages;
+using galnoVo.Maui.Resources.Translations;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using DevExpress.Maui.DataGrid.Internal;
+
+namespace galnoVo.Maui.AppSource.Views;
+
+public partial class CountersPage : ContentView
+{
+    private async void OnAddCounterValuesClicked(object sender, EventArgs e)
+    {
+	   {
+            
+            var viewModel = (CountersViewModel)BindingContext;
+            await Loading.Instance.StartAsync(async progress =>
+            {
+                // Yields once so the loading dialog can appear before the first request starts.
+                await Task.Delay(1);
+                progress.Report(0);
+                Loading.Instance.SetMessage(LocalizationResourceManager.Translate("MessageSendReadings"));
+
+                // Counters are sent one at a time, in list order, each awaited before the next.
+                foreach (var json in viewModel.Counters)
+                {
+                    
+                    var valueCons = GetCons(json.Counter_id);
+						/// Передаем название колонки счетчика, из таблицы json-объектов
+						resultModels = await _rest.SetCounters(valueCons, viewModel.Counters.Count - i, json.Crc, json.Counter_id);
+
+						/// Выводим на экран результат отправки данных, по каждому счетчику по отдельности, GUID, ошибки сервера
+						Results.Add(new CountersResultsPopupModel
+						{
+							CounterId = json.Counter_number,
+							Volume = valueCons.Replace(",", "."),
+							Error_Msg = resultModels.error_msg
+						});
+						// Progress is a fraction from 0 to 1. 100 is divided as integers first, so
+						// with 4 counters each step adds 25 * 0.01, giving 0.25, 0.5, 0.75, 1.
+						progress.Report(100 / viewModel.Counters.Count * (i+1) * 0.01);
+						// Yields after each counter so the dialog can redraw the new progress.
+						await Task.Delay(1);
+						// The counter index drives both the progress step and the remaining count
+						// sent with each request.
+						i++;
+                }
+            });
+    }
+
+	}
+}
