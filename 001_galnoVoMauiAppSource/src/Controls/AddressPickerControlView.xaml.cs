@@ -1,10 +1,8 @@
-using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using galnoVo.Maui.AppSource.Models;
 using galnoVo.Maui.AppSource.SettingsStorage;
 using galnoVo.Maui.AppSource.ViewModels;
-using MauiPopup;
-using MauiPopup.Views;
+using galnoVo.Framework.Controls.Popups;
 
 namespace galnoVo.Maui.AppSource.Controls;
 

@@ -1,6 +1,4 @@
-using galnoVo.Maui.AppSource.Enums;
 using CommunityToolkit.Mvvm.ComponentModel;
-using CommunityToolkit.Maui.Behaviors;
 using galnoVo.Framework;
 
 namespace galnoVo.Maui.AppSource.Models

@@ -57,6 +57,11 @@ namespace galnoVo.Maui.AppSource.Services
         /// </summary>
         static AccessTokenModel _accessToken;
 
+        /// <summary>
+        /// The portal's app_hint.php address: the GALNOVO_API_URL setting, else the portal's own.
+        /// </summary>
+        static string ApiUrl => Environment.GetEnvironmentVariable("GALNOVO_API_URL") ?? "https://www.housing-portal.example/portal5/app_hint.php";
+
         public async Task<SignResultModel> SignUp(string login, string password)
         {
             var json = JsonConvert.SerializeObject(new SignUpContent { Method = "mobcreate", Login = login, Password = password });
@@ -64,7 +69,7 @@ namespace galnoVo.Maui.AppSource.Services
             //Add data to request
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 
-            string apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            string apiUrl = ApiUrl;
 
             using var client = new HttpClient();
 
@@ -90,7 +95,7 @@ namespace galnoVo.Maui.AppSource.Services
             //Add data to request
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 
-            string apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            string apiUrl = ApiUrl;
             using var client = new HttpClient();
 
             var result = await client.PostAsync(new Uri(apiUrl), contentLength);
@@ -123,7 +128,7 @@ namespace galnoVo.Maui.AppSource.Services
         {
             // The token request uses the stored auth id, so it only succeeds after sign-in has
             // saved SettingsApp.Auth_AuthId.
-            webUrlGetToken = $"https://www.housing-portal.example/portal5/app_hint.php?t=token&v={SettingsApp.Auth_AuthId}";
+            webUrlGetToken = $"{ApiUrl}?t=token&v={SettingsApp.Auth_AuthId}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetToken).GetAwaiter().GetResult();
@@ -145,13 +150,13 @@ namespace galnoVo.Maui.AppSource.Services
             switch (addressType)
             {
                 case AddressType.Street:
-                    webUrlGetAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=street&k={GetAccessToken().Result.Token}";
+                    webUrlGetAddress = $"{ApiUrl}?t=street&k={GetAccessToken().Result.Token}";
                     break;
                 case AddressType.House:
-                    webUrlGetAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=house&v={SettingsApp.Address_StreetId}&k={GetAccessToken().Result.Token}";
+                    webUrlGetAddress = $"{ApiUrl}?t=house&v={SettingsApp.Address_StreetId}&k={GetAccessToken().Result.Token}";
                     break;
                 case AddressType.Flat:
-                    webUrlGetAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=flat&v={SettingsApp.Address_HouseId}&k={GetAccessToken().Result.Token}";
+                    webUrlGetAddress = $"{ApiUrl}?t=flat&v={SettingsApp.Address_HouseId}&k={GetAccessToken().Result.Token}";
                     break;
             }
             
@@ -175,7 +180,7 @@ namespace galnoVo.Maui.AppSource.Services
             //Add data to request
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 
-            string apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            string apiUrl = ApiUrl;
             using var client = new HttpClient();
 
             var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
@@ -193,7 +198,7 @@ namespace galnoVo.Maui.AppSource.Services
         /// </summary>
         public async Task<ApiResultModel> DeleteAddress(string flatId) //метод удаления жилых помещений
         {
-            webUrlDeleteAddress = $"https://www.housing-portal.example/portal5/app_hint.php?t=mobdel&v={flatId}&k={GetAccessToken().Result.Token}";
+            webUrlDeleteAddress = $"{ApiUrl}?t=mobdel&v={flatId}&k={GetAccessToken().Result.Token}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlDeleteAddress).GetAwaiter().GetResult();
@@ -208,7 +213,7 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<AccountAddressModel>> GetAddressesList()
         {
-            webUrlGetAddressList = $"https://www.housing-portal.example/portal5/app_hint.php?t=moblist&k={GetAccessToken().Result.Token}";
+            webUrlGetAddressList = $"{ApiUrl}?t=moblist&k={GetAccessToken().Result.Token}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetAddressList).GetAwaiter().GetResult();
@@ -238,7 +243,7 @@ namespace galnoVo.Maui.AppSource.Services
         /// </summary>
         public async Task<ObservableCollection<PaysModel>> GetPays()
         {
-            webUrlGetPays = $"https://www.housing-portal.example/portal5/app_hint.php?t=pays&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetPays = $"{ApiUrl}?t=pays&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetPays).GetAwaiter().GetResult();
@@ -253,7 +258,7 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<DebtModel>> GetDebt()
         {
-            webUrlGetDebt = $"https://www.housing-portal.example/portal5/app_hint.php?t=debt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetDebt = $"{ApiUrl}?t=debt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetDebt).GetAwaiter().GetResult();
@@ -268,7 +273,7 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<PayDebtModel>> GetPayDebt()
         {
-            webUrlGetPayDebt = $"https://www.housing-portal.example/portal5/app_hint.php?t=paydebt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetPayDebt = $"{ApiUrl}?t=paydebt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetPayDebt).GetAwaiter().GetResult();
@@ -283,7 +288,7 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<CountModel>> GetCount()
         {
-            webUrlGetCount = $"https://www.housing-portal.example/portal5/app_hint.php?t=count&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetCount = $"{ApiUrl}?t=count&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetCount).GetAwaiter().GetResult();
@@ -299,7 +304,7 @@ namespace galnoVo.Maui.AppSource.Services
        
         public async Task<ObservableCollection<CountersModel>> GetCounters()
         {
-            webUrlGetCounters = $"https://www.housing-portal.example/portal5/app_hint.php?t=counters&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
+            webUrlGetCounters = $"{ApiUrl}?t=counters&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlGetCounters).GetAwaiter().GetResult();
@@ -319,7 +324,7 @@ namespace galnoVo.Maui.AppSource.Services
         {
             // volume comes in as text that may use a comma as the decimal separator; it is sent
             // with a dot, so "12,5" becomes "12.5".
-            webUrlSetCounters = $"https://www.housing-portal.example/portal5/app_hint.php?t=setcounter&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&volume={volume.ToString().Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
+            webUrlSetCounters = $"{ApiUrl}?t=setcounter&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&volume={volume.ToString().Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
             
             var client = new HttpClient();
             var result = client.GetAsync(webUrlSetCounters).GetAwaiter().GetResult();
@@ -342,18 +347,18 @@ namespace galnoVo.Maui.AppSource.Services
                 // Joins the items with commas, so ["a","b"] becomes "a,b". Aggregate is only
                 // reached with at least one item, since it throws on an empty array.
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
-                webUrlSetPrepay = $"https://www.housing-portal.example/portal5/app_hint.php?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum}";
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum}";
             }
             if(periods.Length != 0 && exts.Length == 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
-                webUrlSetPrepay = $"https://www.housing-portal.example/portal5/app_hint.php?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum}";
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum}";
             }
             if (periods.Length != 0 && exts.Length != 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
-                webUrlSetPrepay = $"https://www.housing-portal.example/portal5/app_hint.php?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum}";
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum}";
             }
             
             var client = new HttpClient();
@@ -377,18 +382,18 @@ namespace galnoVo.Maui.AppSource.Services
                 // The comma in sum is replaced so a decimal separator from the current culture
                 // reaches the server as a dot, for example 1234,50 becomes 1234.50. A null sum
                 // gives an empty value.
-                webUrlSetMkPay = $"https://www.housing-portal.example/portal5/app_hint.php?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             }
             if(periods.Length != 0 && exts.Length == 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
-                webUrlSetMkPay = $"https://www.housing-portal.example/portal5/app_hint.php?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             }
             if (periods.Length != 0 && exts.Length != 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
-                webUrlSetMkPay = $"https://www.housing-portal.example/portal5/app_hint.php?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             }
             
             var client = new HttpClient();
@@ -404,7 +409,7 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<AboutUKModel>> GetUKInfo()
         {
-            webUrlGetUKInfo = $"https://www.housing-portal.example/portal5/app_hint.php?t=info&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
+            webUrlGetUKInfo = $"{ApiUrl}?t=info&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
             
             var client = new HttpClient();
                 
@@ -426,7 +431,7 @@ namespace galnoVo.Maui.AppSource.Services
             
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            var apiUrl = ApiUrl;
             using var client = new HttpClient();
 
             var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
@@ -445,7 +450,7 @@ namespace galnoVo.Maui.AppSource.Services
             
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var apiUrl = "https://www.housing-portal.example/portal5/app_hint.php";
+            var apiUrl = ApiUrl;
             using var client = new HttpClient();
 
             var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace galnoVo.Maui.AppSource.Themes;
 
-[XamlFilePath("AppSource\\Themes\\Haze.xaml")]
 public partial class Haze : ResourceDictionary
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-using DevExpress.Maui.Core;
 using DevExpress.Maui.Controls;
 using Microsoft.Maui.Accessibility;
 

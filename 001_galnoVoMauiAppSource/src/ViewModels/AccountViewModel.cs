@@ -2,12 +2,10 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using galnoVo.Framework.UI;
-using galnoVo.Maui.AppSource.CustomControls.TabItems;
 using galnoVo.Maui.AppSource.Models;
 using galnoVo.Maui.AppSource.Services;
 using galnoVo.Maui.AppSource.SettingsStorage;
 using galnoVo.Maui.AppSource.Views;
-using galnoVo.Maui.AppSource.Views.Tabs;
 using galnoVo.Maui.Resources.Translations;
 
 namespace galnoVo.Maui.AppSource.ViewModels;
@@ -58,10 +56,10 @@ public partial class AccountViewModel : ViewModels.Base.AppViewModelBase
                 switch (item.Id)
                 {
                     case 0:
-                        Application.Current.MainPage.Navigation.PushAsync(new PolicyPage(PolicyMode.Contract));
+                        Application.Current.MainPage.Navigation.PushAsync(new PolicyPage(PolicyMode.User_Aggreement));
                         break;
                     case 2:
-                        Application.Current.MainPage.Navigation.PushAsync(new PolicyPage(PolicyMode.PrivacyPolicy));
+                        Application.Current.MainPage.Navigation.PushAsync(new PolicyPage(PolicyMode.Policy_Privacy));
                         break;
                     default:
                         break;

@@ -3,9 +3,7 @@ using galnoVo.Maui.AppSource.Models;
 using galnoVo.Maui.AppSource.Services;
 using galnoVo.Maui.AppSource.ViewModels.Base;
 using galnoVo.Maui.AppSource.Views;
-using galnoVo.Maui.AppSource.Views.ContentViews;
 using galnoVo.Maui.AppSource.Views.Popups;
-using galnoVo.Maui.AppSource.Views.Tabs;
 using galnoVo.Maui.Resources.Translations;
 
 namespace galnoVo.Maui.AppSource.ViewModels;

@@ -1,4 +1,3 @@
-using galnoVo.Maui.AppSource.Helpers.Exchange.Data;
 using galnoVo.Maui.AppSource.Models;
 using galnoVo.Maui.AppSource.Services;
 using System.Collections.ObjectModel;
@@ -133,7 +132,7 @@ namespace galnoVo.Maui.AppSource.ViewModels
                 // Collapsing groups touches the grid view, so it is posted to the main thread.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    DebtDataGridView.CollapseAllGroups(true);
+                    Helpers.Exchange.Data.DebtDataGridView.CollapseAllGroups(true);
                 });
             });
         }
@@ -229,7 +228,7 @@ namespace galnoVo.Maui.AppSource.ViewModels
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    CountDataGridView.CollapseAllGroups(true);
+                    Helpers.Exchange.Data.CountDataGridView.CollapseAllGroups(true);
                 });
             });
         }

@@ -108,12 +108,7 @@ namespace galnoVo.Maui.AppSource.Views
             infoCollection.SetBinding(ItemsView.ItemsSourceProperty, new Binding("InfoUK"));
             infoCollection.ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 0d };
 
-            var infoItemTemplateLoader = new InfoItemTemplateLoader
-            {
-                root = this
-            };
-            var infoTemplate = new DataTemplate(infoItemTemplateLoader.LoadDataTemplate);
-            infoItemTemplateLoader.parentValues = new object[] { infoTemplate, infoCollection, infoContent, infoCard, successGrid, rootGrid, this };
+            var infoTemplate = new DataTemplate(LoadDataTemplate);
             infoCollection.ItemTemplate = infoTemplate;
             infoContent.Children.Add(infoCollection);
 

@@ -3,8 +3,7 @@ namespace galnoVo.Maui.AppSource.Views;
 public partial class AboutUKPage : ContentView
 {
 	/// <summary>
-	/// Code-behind only loads the XAML; the company name arrives through the Company.CompanyName
-	/// binding.
+	/// InitializeComponent (AboutUKPage.g.cs) builds the page in code with its AboutUKViewModel.
 	/// </summary>
 	public AboutUKPage()
 	{

@@ -3,7 +3,6 @@ using galnoVo.Framework.Controls.Popups;
 using galnoVo.Maui.AppSource.SettingsStorage;
 using galnoVo.Maui.AppSource.Views.Base;
 using galnoVo.Maui.AppSource.Views.Popups;
-using galnoVo.Maui.Extensions;
 using System.Threading.Tasks;
 
 namespace galnoVo.Maui.AppSource.Views;

@@ -102,6 +102,8 @@ namespace galnoVo.Maui.AppSource.Views
                     // Street and house ids are cleared; only the flat id is kept.
                     SettingsApp.Address_StreetId = "";
                     SettingsApp.Address_HouseId = "";
+                    // The first flat is in, so the next one is added from the list.
+                    SettingsApp.Address_IsFirstTimeAddAddress = false;
 
                     MauiSettingsGeneric<SettingsApp>.SaveSettings();
                     // Replaces the root page, so there is no navigating back to this page.

@@ -1,4 +1,3 @@
-using DevExpress.Maui.Core;
 using galnoVo.Maui.AppSource.Services;
 using galnoVo.Maui.AppSource.ViewModels;
 using galnoVo.Maui.AppSource.Views.Base;

@@ -8,5 +8,8 @@ public partial class BillsPage : ContentView
     public BillsPage()
     {
         InitializeComponent();
+        // BillsViewModel collapses the grids' groups through these.
+        Helpers.Exchange.Data.DebtDataGridView = debtGrid;
+        Helpers.Exchange.Data.CountDataGridView = countGrid;
     }
 }

@@ -24,8 +24,9 @@ public partial class CountersPage : ContentView
             // double.
             object obj = await PopupAction.DisplayPopup(new CountersChangeReadingsPopup(Convert.ToDouble(consEntry.Text)));
             string val = (string)obj;
-            // An empty string from the popup leaves the reading and labels unchanged.
-            if (val != "")
+            // An empty string from the popup (or none, when back closes it) leaves the reading and
+            // labels unchanged.
+            if (!string.IsNullOrEmpty(val))
             {
                 viewModel.NewVolumes[consEntry.ClassId] = Convert.ToDouble(val).ToString();
                 consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(val));

@@ -318,94 +318,12 @@ namespace galnoVo.Maui.AppSource.Views
         }
 
         /// <summary>
-        /// Runs the upload off the UI thread. Meters are sent one at a time in the order of
-        /// NewVolumes.Keys.
+        /// Sends the pending readings through the loop in countersPage.3: one meter at a time, in
+        /// list order, under the loading dialog.
         /// </summary>
         private async Task SetCountersValues()
         {
-            var viewModel = this.BindingContext as CountersViewModel;
-            await Task.Run(async () =>
-            {
-                foreach (var id in viewModel.NewVolumes.Keys)
-                {
-                    // Each meter has its own try block, so a failure for one meter shows an alert
-                    // and the loop goes on to the next.
-                    try
-                    {
-                        // Meters whose rounded change is "0" are not sent.
-                        if (GetCons(id) != "0")
-                        {
-                            // The call blocks with .Result inside Task.Run, which keeps the meters
-                            // sequential. An exception from it arrives wrapped, which is why the
-                            // alert prefers the InnerException message.
-                            var response = _rest.SetCounterVolume(id, GetCons(id)).Result;
-                            viewModel.Volumes[id] = viewModel.NewVolumes[id];
-                            // A null response adds no entry to Results, so that meter does not
-                            // appear in the popup.
-                            if (response != null)
-                            {
-                                if (response.ResultState == "true")
-                                {
-                                    // Preferences and the bound counter model are changed on the
-                                    // UI thread because the counter's Volume is bound to the view.
-                                    App.Current.Dispatcher.Dispatch(() =>
-                                    {
-                                        // The first successful submit for a meter seeds both its
-                                        // running total and its "rp" baseline with zero.
-                                        if (!Preferences.ContainsKey(id))
-                                        {
-                                            Preferences.Set(id, "0");
-                                            Preferences.Set($"rp{id}", "0");
-                                        }
-                                        // The stored running total for this meter grows by each
-                                        // accepted delta. For example, 3.5 stored plus 1.25 gives
-                                        // "4.75".
-                                        resultModels.volume = (Convert.ToDouble(Preferences.Get(id, "")) +
-                                            Convert.ToDouble(GetCons(id))).ToString();
-                                        Preferences.Set(id, resultModels.volume);
-                                        if (viewModel.Counters.Where(x => x.Counter_id == id).FirstOrDefault() is CountersModel value)
-                                        {
-                                            // The displayed usage is the running total minus the
-                                            // "rp"-prefixed baseline stored under the same id.
-                                            value.Volume = (Convert.ToDouble(Preferences.Get(id, "")) - Convert.ToDouble(Preferences.Get($"rp{id}", ""))).ToString();
-                                        }
-                                    });
-                                    Results.Add(
-                                        new CountersResultsPopupModel
-                                        {
-                                            Client = viewModel.CurrentUser.ClientName,
-                                            ResultType = AppSource.Services.ResultType.Success,
-                                            ConsResult = $" +{GetCons(id)}",
-                                            Counter_id = id
-                                        });
-                                }
-                                else if (response.ResultState.Contains("False"))
-                                {
-                                    Results.Add(
-                                        new CountersResultsPopupModel
-                                        {
-                                            Client = viewModel.CurrentUser.ClientName,
-                                            ResultType = AppSource.Services.ResultType.Failed,
-                                            ConsResult = $" +{GetCons(id)}",
-                                            Counter_id = id
-                                        });
-                                }
-
-                            }
-                            // Asks the server to refresh the account's meters after each sent
-                            // reading.
-                            await _rest.UpdateCountersAsync(viewModel.CurrentUser.LicSchet);
-                        }
-                        
-                    }
-                    catch (Exception ex)
-                    {
-                        // The alert is awaited from the background task, so the loop pauses until
-                        // it is dismissed.
-                        await Microsoft.Maui.Controls.Application.Current.MainPage.DisplayAlert("Application Error", ex.InnerException?.Message ?? ex.Message, "Cancel");
-                    }
-                }
-            });
+            await OnAddCounterValuesClicked(this, EventArgs.Empty);
         }
         private string GetCons(string key)
         {

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Behaviors;
 using galnoVo.Maui.AppSource.ViewModels;
 
 namespace galnoVo.Maui.AppSource.Views;

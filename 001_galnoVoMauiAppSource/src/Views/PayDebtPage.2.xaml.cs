@@ -6,8 +6,6 @@ using galnoVo.Maui.Resources.Translations;
 using System;
 
 using galnoVo.Framework;
-using galnoVo.Framework.Entities;
-using galnoVo.Framework.Backend;
 using galnoVo.Framework.Converters;
 
 using galnoVo.Maui.AppSource.ViewModels;
@@ -16,20 +14,13 @@ using galnoVo.Maui.AppSource.Converters;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 
-using UraniumUI.Icons.MaterialIcons;
 using Microsoft.Maui;
 
 namespace galnoVo.Maui.AppSource.Views;
 
 public partial class PayDebtPage : ContentPage
 {
-	public PayDebtPage()
-	{
-		InitializeComponent();
-	    // This replaces the view model InitializeComponent already set, so bindings end on this
-	    // second instance.
-	    BindingContext = new PayDebtViewModel();
-    }
+	NumericEdit PayDebtSumEntry;
 
     private void InitializeComponent()
     {
@@ -69,7 +60,7 @@ public partial class PayDebtPage : ContentPage
             Span = 1,
             VerticalItemSpacing = 15
         };
-        debtsView.ItemTemplate = new DataTemplate(LoadPayDebtItemTemplate);
+        debtsView.ItemTemplate = new DataTemplate(new cp { root = this }.LoadDataTemplate);
 
         debtsGrid.Children.Add(debtsView);
         rootGrid.Children.Add(debtsGrid);
@@ -116,21 +107,5 @@ public partial class PayDebtPage : ContentPage
         // ProvideValue is called with a null service provider, so TranslateExtension must not need
         // one.
         return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
-    }
-
-    private void PayDebtSumEntry_Focused(object sender, FocusEventArgs args)
-    {
-        PayDebtSumEntry.Value = GlobalSettings.Instance.PayDebtModel.RealPaySum;
-
-        // The second assignment overwrites the first, so on focus the field always shows
-        // SummaryAmountToPay from the shared PayDebtModel, replacing anything the user typed
-        // earlier.
-        PayDebtSumEntry.Value = GlobalSettings.Instance.PayDebtModel.SummaryAmountToPay;
-    }
-
-    private async void PrepayButtonClicked(Object sender, EventArgs args)
-    {
-        // Each tap pushes a new PrePayPage.
-        await Navigation.PushAsync(new PrePayPage());
     }
 }

@@ -13,6 +13,8 @@ namespace galnoVo.Maui.AppSource.Views
     {
         private sealed partial class cp
         {
+            internal PayDebtPage root;
+
             /// <summary>
             /// Called once per list item, so every control, trigger and event subscription here is
             /// new for each card.

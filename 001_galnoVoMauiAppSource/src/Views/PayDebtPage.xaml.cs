@@ -30,7 +30,7 @@ public partial class PayDebtPage : ContentPage
     public PayDebtPage()
     {
         InitializeComponent();
-        viewModel = new PayDebtViewModel();       
+        viewModel = (PayDebtViewModel)BindingContext;
     }
     async void DetailedPayDebt_Tapped(object sender, EventArgs e)
     {
@@ -117,7 +117,7 @@ public partial class PayDebtPage : ContentPage
         // duplicates are dropped before sending.
         periods = periodsList.Distinct().ToArray();
         exts = extsList.Distinct().ToArray();
-        var payDebtSum = PayDebtSumEntry.Value.Value;
+        var payDebtSum = PayDebtSumEntry.Value.GetValueOrDefault();
         // The server gets a dot as the decimal separator whatever the device culture, e.g.
         // "1234,50" becomes "1234.50".
         string sum = Math.Abs(Math.Round(payDebtSum, 2)).ToString().Replace(",", ".");

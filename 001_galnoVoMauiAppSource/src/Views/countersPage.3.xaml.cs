@@ -1,26 +1,22 @@
 using AiForms.Dialogs;
 using galnoVo.Maui.AppSource.Models;
 using galnoVo.Maui.AppSource.ViewModels;
-using galnoVo.Maui.Classes;
 using Microsoft.Maui.Controls.Shapes;
 using DevExpress.Maui.DataGrid;
 using galnoVo.Framework;
 using InputKit.Shared.Controls;
 using static Microsoft.Maui.ApplicationModel.Permissions;
 using Microsoft.Maui.Devices;
-using Android.Util;
 using static Microsoft.Maui.ApplicationModel.Platform;
-using galnoVo.Maui.Resources.Languages;
 using galnoVo.Maui.Resources.Translations;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using DevExpress.Maui.DataGrid.Internal;
 
 namespace galnoVo.Maui.AppSource.Views;
 
 public partial class CountersPage : ContentView
 {
-    private async void OnAddCounterValuesClicked(object sender, EventArgs e)
+    private async Task OnAddCounterValuesClicked(object sender, EventArgs e)
     {
 	   {
             

@@ -1,16 +1,10 @@
 using System;
+using System.Collections.ObjectModel;
 using galnoVo.Framework;
 using galnoVo.Framework.Controls.Popups;
-using galnoVo.Framework.Core;
-using galnoVo.Framework.Services;
-using galnoVo.Framework.Services.Implementation;
-using galnoVo.Maui.AppSource.Models.DataModels;
 
 using galnoVo.Maui.AppSource.ViewModels;
-using galnoVo.Framework.Utils;
 using galnoVo.Maui.AppSource.Models;
-using galnoVo.Maui.AppSource.Models.Messages;
-using galnoVo.Maui.AppSource.Models.Responses;
 using galnoVo.Maui.Resources.Translations;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -21,33 +15,15 @@ namespace galnoVo.Maui.AppSource.Views.Popups;
 
 public partial class PrepayPage : BasePopupPage
 {
-	public PrepayPage()
+	public ObservableCollection<Grouping<string, PayDebtModel>> Prepay { get; set; }
+
+	public PrepayPage(ObservableCollection<PayDebtModel> payDebtModels)
 	{
 		InitializeComponent();
-	}
-
-	private DataTemplate CreatePrepayItemTemplate()
-	{
-		return new DataTemplate(() =>
-		{
-			var layout = new StackLayout { Orientation = StackOrientation.Horizontal };
-			// Dynamic resources let row colours follow theme changes at runtime.
-			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Background");
-
-			var periodLabel = CreateItemLabel();
-			periodLabel.SetBinding(Label.TextProperty,
-				new Binding("Name", converter: (IValueConverter)FindStaticResource("PeriodCodeToPeriodStringConverter")));
-			layout.Children.Add(periodLabel);
-
-			var sumLabel = CreateItemLabel();
-			// "c2" uses the current culture's currency with two decimals, e.g. 1234.5 shows as
-			// $1,234.50 under en-US.
-			sumLabel.SetBinding(Label.TextProperty, new Binding("Sum", stringFormat: "{0:c2}"));
-			sumLabel.HorizontalOptions = LayoutOptions.EndAndExpand;
-			layout.Children.Add(sumLabel);
-
-			return new ViewCell { View = layout };
-		});
+		Prepay = new ObservableCollection<Grouping<string, PayDebtModel>>(payDebtModels.GroupBy(p => p.Period)
+			.Select(g => new Grouping<string, PayDebtModel>(g.Key, g)));
+		LvCalc.ItemTemplate = CreatePrepayItemTemplate();
+		BindingContext = this;
 	}
 
 	private static Label CreateItemLabel()

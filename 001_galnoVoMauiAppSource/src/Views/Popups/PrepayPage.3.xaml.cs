@@ -3,15 +3,8 @@
 using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.DataGrid;
 using DevExpress.Maui.Editors;
-using galnoVo.Framework.AppSource.Utilities;
-using galnoVo.Framework.Presentation.Bindables.Reports;
 using Microsoft.Maui.Layouts;
-using galnoVo.Framework.Models.CustomExceptions;
-using galnoVo.Framework.Presentation.Interfaces.Navigation.Reports;
-using galnoVo.Maui.AppSource.CustomControls.TabsExpanders;
-using galnoVo.Maui.AppSource.Resources.Styles;
 using galnoVo.Maui.AppSource.Services;
-using galnoVo.Maui.AppSource.Templates;
 using galnoVo.Maui.Resources.Translations;
 using Microsoft.Maui.Controls.Shapes;
 using galnoVo.Framework.Controls.Popups;
