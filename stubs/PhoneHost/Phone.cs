@@ -216,7 +216,15 @@ public sealed class Phone
     Shown Find(string what, bool byText, out string message)
     {
         message = null;
-        var all = Current.Elements;
+        IEnumerable<Shown> all = Current.Elements;
+        // "<row text> / <what>": only within the list row that shows <row text>.
+        var slash = what.IndexOf(" / ", StringComparison.Ordinal);
+        if (slash > 0)
+        {
+            var row = all.FirstOrDefault(s => s.Row != null && s.Text == what[..slash])?.Row;
+            all = all.Where(s => row != null && s.Row == row);
+            what = what[(slash + 3)..];
+        }
         var hit = all.FirstOrDefault(s => s.Name == what)
             ?? (byText ? all.FirstOrDefault(s => s.Line != null && s.Text == what) : null);
         if (hit != null) return hit;
