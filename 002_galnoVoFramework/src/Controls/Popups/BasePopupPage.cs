@@ -53,10 +53,10 @@ namespace galnoVo.Framework.Controls.Popups {
         internal TaskCompletionSource<object> Result { get; } = new TaskCompletionSource<object>();
 
         /// <summary>
-        /// Back closes the popup with no value, so its caller goes on.
+        /// Back leaves the popup open: it closes through its own buttons, with the value its caller
+        /// waits for.
         /// </summary>
         protected override bool OnBackButtonPressed() {
-            _ = PopupAction.ClosePopup(null);
             return true;
         }
     }

@@ -16,8 +16,12 @@ namespace galnoVo.Framework.Controls.Popups {
         public static async Task ClosePopup(object value = null) {
             var navigation = Application.Current.MainPage.Navigation;
             if (navigation.ModalStack.LastOrDefault() is BasePopupPage popup) {
-                await navigation.PopModalAsync(false);
+                // The caller takes the value before the page under the popup shows again (a pop
+                // sends that page Appearing at once), so its OnAppearing finds the value in place.
                 popup.Result.TrySetResult(value);
+                if (navigation.ModalStack.LastOrDefault() == popup) {
+                    await navigation.PopModalAsync(false);
+                }
             }
         }
     }
