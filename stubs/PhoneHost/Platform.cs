@@ -14,8 +14,10 @@ using Animation = Microsoft.Maui.Animations.Animation;
 
 namespace PhoneHost;
 
-/// <summary>The main thread: work is queued and run by <see cref="Phone.Settle"/> on the thread that started the phone.</summary>
-sealed class MainQueue : IDispatcher, IDispatcherProvider
+/// <summary>The main thread: work is queued and run by <see cref="Phone.Settle"/> on the thread that started the phone.
+/// As on the phone, an await on the main thread comes back to it (the app's .Result calls on the main thread wait
+/// only for work that completes without coming back, or that says ConfigureAwait(false)).</summary>
+sealed class MainQueue : SynchronizationContext, IDispatcher, IDispatcherProvider
 {
     public static readonly MainQueue Instance = new();
     readonly ConcurrentQueue<Action> queue = new();
@@ -27,6 +29,7 @@ sealed class MainQueue : IDispatcher, IDispatcherProvider
         thread = Thread.CurrentThread;
         queue.Clear();
         DispatcherProvider.SetCurrent(this);
+        SetSynchronizationContext(this);
         typeof(Microsoft.Maui.ApplicationModel.MainThread)
             .GetMethod("SetCustomImplementation", BindingFlags.NonPublic | BindingFlags.Static)
             ?.Invoke(null, new object[] { (Func<bool>)(() => !IsDispatchRequired), (Action<Action>)(a => Dispatch(a)) });
@@ -41,6 +44,8 @@ sealed class MainQueue : IDispatcher, IDispatcherProvider
         return true;
     }
     public IDispatcherTimer CreateTimer() => new QueueTimer(this);
+    public override void Post(SendOrPostCallback callback, object state) => Dispatch(() => callback(state));
+    public override SynchronizationContext CreateCopy() => this;
 
     /// <summary>Runs what is queued; true if anything ran. Errors are reported and the phone goes on.</summary>
     public bool RunPending(Action<Exception> onError)

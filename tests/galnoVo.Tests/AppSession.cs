@@ -24,9 +24,6 @@ public sealed class AppSession : IDisposable
 
     public AppSession()
     {
-        // The phone's main thread has no SynchronizationContext (the test runner's would also
-        // wait for every async void handler, such as one still waiting on an open popup).
-        SynchronizationContext.SetSynchronizationContext(null);
         Portal = PortalServer.Start();
         Environment.SetEnvironmentVariable("GALNOVO_API_URL", Portal.Url);
         Environment.SetEnvironmentVariable("GALNOVO_SETTINGS_FILE", SettingsFile);
