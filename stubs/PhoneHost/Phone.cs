@@ -261,7 +261,6 @@ public sealed class Phone
         var line = $"error: {e.GetType().Name}: {e.Message}";
         Errors.Add(line);
         Console.WriteLine(line);
-        if (Environment.GetEnvironmentVariable("PHONE_TRACE") != null) Console.WriteLine(e.StackTrace);
     }
 
     void Say(string line)

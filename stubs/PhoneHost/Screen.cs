@@ -32,13 +32,14 @@ sealed class Screen
 
     public override string ToString() => string.Join(Environment.NewLine, lines);
 
-    /// <summary>The element's x:Name, from the name scopes of it and its ancestors.</summary>
+    /// <summary>The element's x:Name, from the name scopes of it and its ancestors; else the StyleId
+    /// that a page built in code gives it.</summary>
     public static string NameOf(Element element)
     {
         for (var e = element; e != null; e = e.Parent)
             if (NameScope.GetNameScope(e) is NameScope scope && nameOf.Invoke(scope, new object[] { element }) is string name)
                 return name;
-        return null;
+        return string.IsNullOrEmpty(element.StyleId) ? null : element.StyleId;
     }
 
     void Walk(Element e, string indent, Row row)

@@ -75,9 +75,6 @@ public partial class PayDebtPage : ContentPage
 
         PayDebtSumEntry = new NumericEdit();
         PayDebtSumEntry.StyleId = "PayDebtSumEntry";
-        var nameScope = new Microsoft.Maui.Controls.Internals.NameScope();
-        Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(this, nameScope);
-        ((Microsoft.Maui.Controls.Internals.INameScope)nameScope).RegisterName("PayDebtSumEntry", PayDebtSumEntry);
         PayDebtSumEntry.SetBinding(EditBase.LabelTextProperty, Translate("StringIWantToPay"));
         PayDebtSumEntry.LabelFontSize = 22;
         PayDebtSumEntry.DisplayFormat = "c";
