@@ -55,5 +55,10 @@ public sealed class AppSession : IDisposable
         return Do("tap SignInButton");
     }
 
-    public void Dispose() => Portal.Dispose();
+    public void Dispose()
+    {
+        // Work the app left running (a delayed reload, say) ends against this portal, not the next test's.
+        Phone.Settle();
+        Portal.Dispose();
+    }
 }
