@@ -15,8 +15,7 @@ using Animation = Microsoft.Maui.Animations.Animation;
 namespace PhoneHost;
 
 /// <summary>The main thread: work is queued and run by <see cref="Phone.Settle"/> on the thread that started the phone.
-/// As on the phone, an await on the main thread comes back to it (the app's .Result calls on the main thread wait
-/// only for work that completes without coming back, or that says ConfigureAwait(false)).</summary>
+/// As on the phone, an await on the main thread comes back to it.</summary>
 sealed class MainQueue : SynchronizationContext, IDispatcher, IDispatcherProvider
 {
     public static readonly MainQueue Instance = new();

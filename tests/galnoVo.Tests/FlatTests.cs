@@ -64,6 +64,21 @@ public class FlatTests
         Assert.Contains("[titleLabel] Label: ул. Садовая, д. 14, кв. 15", app.Do("back"));
     }
 
+    [Fact]
+    public void LeavingTheAddingAfterTwoPicksKeepsTheFlatInUse()
+    {
+        using var app = new AppSession();
+        app.SignIn();
+        app.Do("tap addressesButton", "tap Добавить адрес");
+        PickFlat(app, "ул. Садовая", "д. 14", "кв. 15");
+        app.Do("tap flatDropDownControl", "tap кв. 15");
+
+        var screen = app.Do("back");
+
+        Assert.Contains("(AddressesListPage)", screen);
+        Assert.Contains($"- Label: {Checked}\n  Label: ул. Ленина, д. 5, кв. 12", screen.Replace("\r", ""));
+    }
+
     [Theory]
     [InlineData("Отклонить", true)]
     [InlineData("Принять", false)]

@@ -1,5 +1,6 @@
 using galnoVo.Framework.Controls;
 using galnoVo.Framework.Controls.Popups;
+using galnoVo.Framework.Converters;
 using galnoVo.Maui.AppSource.Views.Popups;
 using galnoVo.Maui.Resources.Translations;
 using Microsoft.Maui.Controls;
@@ -23,6 +24,15 @@ public class FrameworkTests
         Assert.True(result.IsCompleted);
         Assert.Equal(answer, (string)result.Result);
         Assert.Contains("(LoginPage)", screen);
+    }
+
+    [Fact]
+    public void PeriodKeyOfAnUnboundValueIsExt()
+    {
+        var converter = new PeriodStringToKeyConverter();
+
+        Assert.Equal("Ext", converter.Convert(null, typeof(string), null, null));
+        Assert.Equal("000000", converter.Convert("202504", typeof(string), null, null));
     }
 
     [Fact]

@@ -33,8 +33,25 @@ public class MainPageTests
         Assert.Contains("Номер платежа: 549900", app.Do("tap Платежи"));
     }
 
+    [Fact]
+    public void TabsShowNoDataWhenThePortalCannotBeReached()
+    {
+        using var app = new AppSession();
+        app.SignIn();
+        app.Do("tap addressesButton", "tap пр. Мира, д. 3, корп. 1, кв. 45");
+        app.Portal.Dispose();
+
+        foreach (var screen in new[] { app.Do("back", "tap О компании"), app.Do("tap Платежи") })
+        {
+            Assert.Contains("Нет данных", screen);
+            Assert.DoesNotContain("Загрузка...", screen);
+        }
+    }
+
     [Theory]
     [InlineData("548120", "paymentMonthEntry Март", "paymentYearEntry 2025")]
+    [InlineData("548120", "paymentMonthEntry Март")]
+    [InlineData("561377", "periodMonthEntry Март")]
     [InlineData("561377", "periodMonthEntry Март", "periodYearEntry 2025")]
     [InlineData("561378", "serviceEntry Вывоз ТКО")]
     [InlineData("561377", "paymentMonthEntry Апрель", "paymentYearEntry 2025", "serviceEntry Электроснабжение")]

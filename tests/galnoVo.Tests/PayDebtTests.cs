@@ -1,3 +1,6 @@
+using galnoVo.Maui.AppSource.Services;
+using Microsoft.Maui.Controls;
+
 namespace galnoVo.Tests;
 
 public class PayDebtTests
@@ -69,5 +72,24 @@ public class PayDebtTests
         var link = Assert.Single(app.Portal.Data.PayLinks);
         Assert.Equal(("sbp", 1845.65m), (link.optype, link.sum));
         Assert.Contains($"browser: {link.link}", app.Phone.Output);
+    }
+
+    [Fact]
+    public void PrepayAndLinkWithoutChosenRowsSendTheSumAlone()
+    {
+        using var app = OpenPayment();
+        app.Do("tap Апрель 2025 / [ ]", "tap Оплатить", "tap СБП", "tap Принять");
+        var rest = DependencyService.Get<IRestService>();
+
+        var prepay = rest.SetPrepay("500.00");
+        app.Phone.Settle();
+        Assert.Empty(prepay.Result);
+        var link = rest.SetMkPay(500m, "sber", [], []);
+        app.Phone.Settle();
+
+        Assert.Equal(2, app.Portal.Data.PayLinks.Count);
+        var sent = app.Portal.Data.PayLinks[1];
+        Assert.Equal((null, null, "sber", 500m), (sent.period, sent.ext, sent.optype, sent.sum));
+        Assert.Equal(sent.link, link.Result.link);
     }
 }

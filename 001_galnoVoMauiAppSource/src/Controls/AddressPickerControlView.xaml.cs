@@ -55,9 +55,8 @@ public partial class AddressPickerControlView : BasePopupPage
                 SettingsApp.Address_HouseId = item_data.id.ToString();
                 break;
             case AddressType.Flat:
-                // The flat id being replaced is kept in Address_FlatId_Temp before the new one
-                // overwrites it, so the previous flat stays available.
-                SettingsApp.Address_FlatId_Temp = SettingsApp.Address_FlatId;
+                // The flat the page opened with stays in Address_FlatId_Temp (AddAddressPage keeps
+                // it there), so a second pick does not take the place of the confirmed flat.
                 SettingsApp.Address_FlatId = item_data.id.ToString();
                 break;
         }

@@ -22,8 +22,10 @@ public static class Constants
 
     public static class RestServices
     {
-        public const string SignUpUrl = "https://www.portal.example/portal5/app_hint.php?t=mobcreate&login={0}&pass={1}";
-        public const string SignInUrl = "https://www.portal.example/portal5/app_hint.php?t=mobauth&login={0}&pass={1}";
+        // Sign-up and sign-in are POSTed here with t, login and pass in the JSON body
+        // (SignUpContent, SignInContent), so the password stays out of the URL.
+        public const string SignUpUrl = "https://www.portal.example/portal5/app_hint.php";
+        public const string SignInUrl = "https://www.portal.example/portal5/app_hint.php";
         public const string GetTokenUrl = "https://www.portal.example/portal5/app_hint.php?t=token&v={0}";
         public const string GetStreetUrl = "https://www.portal.example/portal5/app_hint.php?t=street&k={0}";
         public const string GetHouseUrl = "https://www.portal.example/portal5/app_hint.php?t=house&v={0}&k={1}";

@@ -27,12 +27,13 @@ public partial class ThemesModel : INotifyPropertyChanged
         get => _isSelected;
         set
         {
-            // Raises PropertyChanged only on a real change, so choosing an already selected theme
-            // notifies nothing.
+            // Raises PropertyChanged, for Flag too, only on a real change, so choosing an already
+            // selected theme notifies nothing.
             if (_isSelected != value)
             {
                 _isSelected = value;
                 OnPropertyChanged(nameof(IsSelected));
+                OnPropertyChanged(nameof(Flag));
             }
         }
     }

@@ -130,8 +130,8 @@ namespace galnoVo.Maui.AppSource.Services
             // saved SettingsApp.Auth_AuthId.
             webUrlGetToken = $"{ApiUrl}?t=token&v={SettingsApp.Auth_AuthId}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetToken).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetToken);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -150,18 +150,18 @@ namespace galnoVo.Maui.AppSource.Services
             switch (addressType)
             {
                 case AddressType.Street:
-                    webUrlGetAddress = $"{ApiUrl}?t=street&k={GetAccessToken().Result.Token}";
+                    webUrlGetAddress = $"{ApiUrl}?t=street&k={(await GetAccessToken()).Token}";
                     break;
                 case AddressType.House:
-                    webUrlGetAddress = $"{ApiUrl}?t=house&v={SettingsApp.Address_StreetId}&k={GetAccessToken().Result.Token}";
+                    webUrlGetAddress = $"{ApiUrl}?t=house&v={SettingsApp.Address_StreetId}&k={(await GetAccessToken()).Token}";
                     break;
                 case AddressType.Flat:
-                    webUrlGetAddress = $"{ApiUrl}?t=flat&v={SettingsApp.Address_HouseId}&k={GetAccessToken().Result.Token}";
+                    webUrlGetAddress = $"{ApiUrl}?t=flat&v={SettingsApp.Address_HouseId}&k={(await GetAccessToken()).Token}";
                     break;
             }
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetAddress).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetAddress);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -175,7 +175,7 @@ namespace galnoVo.Maui.AppSource.Services
         {
             // The request body uses short keys (t, v, k, pass) set by AddAddressContent; the flat
             // comes from Address_FlatId.
-            var json = JsonConvert.SerializeObject(new AddAddressContent { Method = "mobadd", FlatId = SettingsApp.Address_FlatId, Token = GetAccessToken().Result.Token, Password = password });
+            var json = JsonConvert.SerializeObject(new AddAddressContent { Method = "mobadd", FlatId = SettingsApp.Address_FlatId, Token = (await GetAccessToken()).Token, Password = password });
 
             //Add data to request
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
@@ -198,10 +198,10 @@ namespace galnoVo.Maui.AppSource.Services
         /// </summary>
         public async Task<ApiResultModel> DeleteAddress(string flatId) //метод удаления жилых помещений
         {
-            webUrlDeleteAddress = $"{ApiUrl}?t=mobdel&v={flatId}&k={GetAccessToken().Result.Token}";
+            webUrlDeleteAddress = $"{ApiUrl}?t=mobdel&v={flatId}&k={(await GetAccessToken()).Token}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlDeleteAddress).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlDeleteAddress);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -213,10 +213,10 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<AccountAddressModel>> GetAddressesList()
         {
-            webUrlGetAddressList = $"{ApiUrl}?t=moblist&k={GetAccessToken().Result.Token}";
+            webUrlGetAddressList = $"{ApiUrl}?t=moblist&k={(await GetAccessToken()).Token}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetAddressList).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetAddressList);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -243,10 +243,10 @@ namespace galnoVo.Maui.AppSource.Services
         /// </summary>
         public async Task<ObservableCollection<PaysModel>> GetPays()
         {
-            webUrlGetPays = $"{ApiUrl}?t=pays&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetPays = $"{ApiUrl}?t=pays&v={SettingsApp.Address_FlatId}&k={(await GetAccessToken()).Token}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetPays).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetPays);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -258,10 +258,10 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<DebtModel>> GetDebt()
         {
-            webUrlGetDebt = $"{ApiUrl}?t=debt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetDebt = $"{ApiUrl}?t=debt&v={SettingsApp.Address_FlatId}&k={(await GetAccessToken()).Token}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetDebt).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetDebt);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -273,10 +273,10 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<PayDebtModel>> GetPayDebt()
         {
-            webUrlGetPayDebt = $"{ApiUrl}?t=paydebt&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetPayDebt = $"{ApiUrl}?t=paydebt&v={SettingsApp.Address_FlatId}&k={(await GetAccessToken()).Token}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetPayDebt).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetPayDebt);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -288,10 +288,10 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<CountModel>> GetCount()
         {
-            webUrlGetCount = $"{ApiUrl}?t=count&v={SettingsApp.Address_FlatId}&k={GetAccessToken().Result.Token}";
+            webUrlGetCount = $"{ApiUrl}?t=count&v={SettingsApp.Address_FlatId}&k={(await GetAccessToken()).Token}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetCount).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetCount);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -304,10 +304,10 @@ namespace galnoVo.Maui.AppSource.Services
        
         public async Task<ObservableCollection<CountersModel>> GetCounters()
         {
-            webUrlGetCounters = $"{ApiUrl}?t=counters&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
+            webUrlGetCounters = $"{ApiUrl}?t=counters&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlGetCounters).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlGetCounters);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -324,10 +324,10 @@ namespace galnoVo.Maui.AppSource.Services
         {
             // volume comes in as text that may use a comma as the decimal separator; it is sent
             // with a dot, so "12,5" becomes "12.5".
-            webUrlSetCounters = $"{ApiUrl}?t=setcounter&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&volume={volume.ToString().Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
+            webUrlSetCounters = $"{ApiUrl}?t=setcounter&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&volume={volume.ToString().Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlSetCounters).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlSetCounters);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -339,30 +339,32 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<PayDebtModel>> SetPrepay(string sum, string[] periods = null, string[] exts = null)
         {
-            // periods and exts must both be non-null arrays; the default null makes Length throw.
-            // When both are empty, no branch runs and the URL from the previous call is sent
-            // again.
+            // A null array counts as empty. When both are empty, only the sum is sent.
+            periods ??= [];
+            exts ??= [];
+            if (periods.Length == 0 && exts.Length == 0)
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&sum={sum}";
             if(periods.Length == 0 && exts.Length != 0)
             {
                 // Joins the items with commas, so ["a","b"] becomes "a,b". Aggregate is only
                 // reached with at least one item, since it throws on an empty array.
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
-                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum}";
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum}";
             }
             if(periods.Length != 0 && exts.Length == 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
-                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum}";
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum}";
             }
             if (periods.Length != 0 && exts.Length != 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
-                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum}";
+                webUrlSetPrepay = $"{ApiUrl}?t=prepay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum}";
             }
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlSetPrepay).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlSetPrepay);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -374,30 +376,34 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<PaymentLinkModel> SetMkPay(decimal? sum, string paymentType, string[] periods = null, string[] exts = null)
         {
-            // The same rules apply as in SetPrepay: null arrays throw, and two empty arrays reuse
-            // the previous webUrlSetMkPay.
+            // The same rules apply as in SetPrepay: a null array counts as empty, and with both
+            // empty only the sum and the payment type are sent.
+            periods ??= [];
+            exts ??= [];
+            if (periods.Length == 0 && exts.Length == 0)
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             if(periods.Length == 0 && exts.Length != 0)
             {
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
                 // The comma in sum is replaced so a decimal separator from the current culture
                 // reaches the server as a dot, for example 1234,50 becomes 1234.50. A null sum
                 // gives an empty value.
-                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             }
             if(periods.Length != 0 && exts.Length == 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
-                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&period={periodString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             }
             if (periods.Length != 0 && exts.Length != 0)
             {
                 periodString = periods.Aggregate((current, next) => current + "," + next); // приводим массив к строке (period для строки)
                 extsString = exts.Aggregate((current, next) => current + "," + next); // приводим массив к строке (ext для строки)
-                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
+                webUrlSetMkPay = $"{ApiUrl}?t=mkpay&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&period={periodString}&ext={extsString}&sum={sum.ToString().Replace(",", ".")}&optype={paymentType}";
             }
             
-            var client = new HttpClient();
-            var result = client.GetAsync(webUrlSetMkPay).GetAwaiter().GetResult();
+            using var client = new HttpClient();
+            var result = await client.GetAsync(webUrlSetMkPay);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -409,11 +415,11 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ObservableCollection<AboutUKModel>> GetUKInfo()
         {
-            webUrlGetUKInfo = $"{ApiUrl}?t=info&k={GetAccessToken().Result.Token}&v={SettingsApp.Address_FlatId}";
+            webUrlGetUKInfo = $"{ApiUrl}?t=info&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}";
             
-            var client = new HttpClient();
+            using var client = new HttpClient();
                 
-            var result = client.GetAsync(webUrlGetUKInfo).GetAwaiter().GetResult();
+            var result = await client.GetAsync(webUrlGetUKInfo);
             
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -427,7 +433,7 @@ namespace galnoVo.Maui.AppSource.Services
         {
             // SetUserName and SetUserEmail share one method and differ only in UserInfoType,
             // either "name" or "mail".
-            var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userName, Token = GetAccessToken().Result.Token, UserInfoType = "name"});
+            var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userName, Token = (await GetAccessToken()).Token, UserInfoType = "name"});
             
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 
@@ -446,7 +452,7 @@ namespace galnoVo.Maui.AppSource.Services
         
         public async Task<ApiResultModel> SetUserEmail(string userEmail)
         {
-            var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userEmail, Token = GetAccessToken().Result.Token, UserInfoType = "mail"});
+            var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userEmail, Token = (await GetAccessToken()).Token, UserInfoType = "mail"});
             
             var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
 

@@ -46,20 +46,33 @@ public partial class AboutUKViewModel : ObservableObject
         // "Loading"; the view picks up results through the change notifications.
         Task.Run(async () =>
         {
-            InfoUK = await _rest.GetUKInfo();
-            // Index 1 is removed before index 0 so both removals take the first two original
-            // items: A,B,C,D becomes A,C,D, then C,D. A response with fewer than two items makes
-            // RemoveAt throw.
-            InfoUK?.RemoveAt(1);
-            InfoUK?.RemoveAt(0);
-            if (InfoUK is not null)
+            ObservableCollection<AboutUKModel> info;
+            try
             {
-                CurrentState = "Success";
+                info = await _rest.GetUKInfo();
+                // Index 1 is removed before index 0 so both removals take the first two original
+                // items: A,B,C,D becomes A,C,D, then C,D. A failed fetch, or a response with fewer
+                // than two items, counts as no data.
+                info?.RemoveAt(1);
+                info?.RemoveAt(0);
             }
-            else
+            catch (Exception)
             {
-                CurrentState = "Empty";
+                info = null;
             }
+            // The bound list and state change on the main thread.
+            Application.Current.Dispatcher.Dispatch(() =>
+            {
+                InfoUK = info;
+                if (InfoUK is not null)
+                {
+                    CurrentState = "Success";
+                }
+                else
+                {
+                    CurrentState = "Empty";
+                }
+            });
         });
     }
     

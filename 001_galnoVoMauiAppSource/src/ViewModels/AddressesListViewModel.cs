@@ -32,18 +32,18 @@ public partial class AddressesListViewModel : AppViewModelBase
 
     public void LoadingAddressesList()
     {
-        // The 500 ms delay and the busy flag run on a worker thread; the collection and settings
-        // are replaced on the UI thread through the dispatcher.
+        // The 500 ms delay, the busy flag and the list call run on a worker thread; the
+        // collection and settings are replaced on the UI thread through the dispatcher.
         Task.Run(async () =>
         {
             IsBusy = true;
 
             await Task.Delay(500);
 
+            var list = await _rest.GetAddressesList();
             Application.Current.Dispatcher.Dispatch(() =>
             {
-                // .Result blocks the UI thread until the list call completes.
-                Addresses = new ObservableCollection<AccountAddressModel>(_rest.GetAddressesList().Result);
+                Addresses = new ObservableCollection<AccountAddressModel>(list);
 
                 // The stored flat id picks the checked entry. When it matches, the rest of the
                 // saved address is refreshed from the server copy; when nothing matches, nothing
@@ -104,9 +104,8 @@ public partial class AddressesListViewModel : AppViewModelBase
 
             if (popupAction == "true")
             {
-                // .Result blocks until the delete finishes. An error_code of "1" shows a warning
-                // and keeps the list unchanged.
-                resultModels = _rest.DeleteAddress(address.V).Result;
+                // An error_code of "1" shows a warning and keeps the list unchanged.
+                resultModels = await _rest.DeleteAddress(address.V);
 
                 if (resultModels.error_code == "1")
                 {
@@ -115,16 +114,16 @@ public partial class AddressesListViewModel : AppViewModelBase
                     return;
                 }
 
-                var addrList = new ObservableCollection<AccountAddressModel>(_rest.GetAddressesList().Result);
+                var addrList = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
 
                 if (addrList.Count != 0)
                 {
                     // Current-address matching compares address text, not flat id. When the
                     // current address is deleted, the first remaining entry becomes current.
-                    // Otherwise the shown list is not reloaded.
+                    // Otherwise the shown list is reloaded with the current one checked.
                     if(SettingsStorage.SettingsApp.Address_CurrentAddress == address.Address)
                     {
-                        Addresses = new ObservableCollection<AccountAddressModel>(_rest.GetAddressesList().Result);
+                        Addresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
                         if (Addresses.Count == 0)
                         {
                             return;
@@ -139,7 +138,11 @@ public partial class AddressesListViewModel : AppViewModelBase
                         SettingsStorage.SettingsApp.Address_IsAddressChanged = true;
                         SettingsStorage.SettingsApp.SaveSettings();
                     }
+                    else
+                        LoadingAddressesList();
                 }
+                else
+                    Addresses = addrList;
             }
         }
     }

@@ -109,17 +109,17 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     paysModels = new ObservableCollection<PaysModel>(
                     paysModels.Where(items =>
                     {
-                        // Convert.ToInt32 turns a null string into 0, which no month or year
-                        // matches. So a filter with only the month or only the year set removes
-                        // every item. A non-numeric string throws FormatException.
-                        if (items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
+                        // A part left null does not narrow, so a filter with only the month or
+                        // only the year set keeps that month or year of any year or month. A
+                        // non-numeric string throws FormatException.
+                        if (PaymentDateFilterMonth == null || items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
                         {
-                            if (items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
+                            if (PaymentDateFilterYear == null || items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
                             {
-                                // Period is matched as text built from month, space and year, e.g.
-                                // "March" and "2023" give "March 2023". A null part becomes an
-                                // empty string, giving " 2023".
-                                if (items.Period == PaymentPeriodFilterMonth + " " + PaymentPeriodFilterYear)
+                                // Period is matched as text of month, space and year, e.g.
+                                // "March" and "2023" match "March 2023". A null part matches any
+                                // month or year.
+                                if ((PaymentPeriodFilterMonth == null || items.Period.StartsWith(PaymentPeriodFilterMonth + " ")) && (PaymentPeriodFilterYear == null || items.Period.EndsWith(" " + PaymentPeriodFilterYear)))
                                 {
                                     if (items.Serv == ServiceFilter)
                                     {
@@ -137,9 +137,9 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     paysModels = new ObservableCollection<PaysModel>(
                         paysModels.Where(items =>
                         {
-                            if (items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
+                            if (PaymentDateFilterMonth == null || items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
                             {
-                                if (items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
+                                if (PaymentDateFilterYear == null || items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
                                 {
                                     return true;
                                 }
@@ -153,7 +153,7 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     paysModels = new ObservableCollection<PaysModel>(
                         paysModels.Where(items =>
                         {
-                            if (items.Period == PaymentPeriodFilterMonth + " " + PaymentPeriodFilterYear)
+                            if ((PaymentPeriodFilterMonth == null || items.Period.StartsWith(PaymentPeriodFilterMonth + " ")) && (PaymentPeriodFilterYear == null || items.Period.EndsWith(" " + PaymentPeriodFilterYear)))
                             {
                                 return true;
                             }
@@ -179,11 +179,11 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     paysModels = new ObservableCollection<PaysModel>(
                         paysModels.Where(items =>
                         {
-                            if (items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
+                            if (PaymentDateFilterMonth == null || items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
                             {
-                                if (items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
+                                if (PaymentDateFilterYear == null || items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
                                 {
-                                    if (items.Period == PaymentPeriodFilterMonth + " " + PaymentPeriodFilterYear)
+                                    if ((PaymentPeriodFilterMonth == null || items.Period.StartsWith(PaymentPeriodFilterMonth + " ")) && (PaymentPeriodFilterYear == null || items.Period.EndsWith(" " + PaymentPeriodFilterYear)))
                                     {
                                         return true;
                                     }
@@ -198,7 +198,7 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     paysModels = new ObservableCollection<PaysModel>(
                         paysModels.Where(items =>
                         {
-                            if (items.Period == PaymentPeriodFilterMonth + " " + PaymentPeriodFilterYear)
+                            if ((PaymentPeriodFilterMonth == null || items.Period.StartsWith(PaymentPeriodFilterMonth + " ")) && (PaymentPeriodFilterYear == null || items.Period.EndsWith(" " + PaymentPeriodFilterYear)))
                             {
                                 if (items.Serv == ServiceFilter)
                                 {
@@ -214,9 +214,9 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     paysModels = new ObservableCollection<PaysModel>(
                         paysModels.Where(items =>
                         {
-                            if (items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
+                            if (PaymentDateFilterMonth == null || items.DateDefault.Month == Convert.ToInt32(PaymentDateFilterMonth))
                             {
-                                if (items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
+                                if (PaymentDateFilterYear == null || items.DateDefault.Year == Convert.ToInt32(PaymentDateFilterYear))
                                 {
                                     if (items.Serv == ServiceFilter)
                                     {
@@ -282,30 +282,37 @@ namespace galnoVo.Maui.AppSource.ViewModels
         {
             // Загружаем список квитанций
             CurrentState = "Loading";
-            // Not awaited: the method returns before the data arrives. If GetPays throws, the task
-            // ends silently and CurrentState stays "Loading".
+            // Not awaited: the method returns before the data arrives. If GetPays or the filter
+            // throws, CurrentState becomes "Empty".
             Task.Run(async () =>
             {
-                // Потоковый метод загрузки квитанций                
-                PaysModels = await _rest.GetPays();
+                try
+                {
+                    // Потоковый метод загрузки квитанций                
+                    PaysModels = await _rest.GetPays();
 
-                // Reading PaysModels here goes through the filtering getter, so "Empty" means
-                // nothing passed the current filters, even when the service returned rows.
-                if (PaysModels.Count == 0)
+                    // Reading PaysModels here goes through the filtering getter, so "Empty" means
+                    // nothing passed the current filters, even when the service returned rows.
+                    if (PaysModels.Count == 0)
+                    {
+                        CurrentState = "Empty";
+                    }
+                    else
+                    {
+                        CurrentState = "Success";
+                    }
+                    // CollapseAllGroups touches the grid view, so it is posted to the main thread
+                    // instead of running on the worker.
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        // Сворачиваем группу по дате оплаты
+                        Helpers.Exchange.Data.PaysDataGridView.CollapseAllGroups(true);
+                    });
+                }
+                catch (Exception)
                 {
                     CurrentState = "Empty";
                 }
-                else
-                {
-                    CurrentState = "Success";
-                }
-                // CollapseAllGroups touches the grid view, so it is posted to the main thread
-                // instead of running on the worker.
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    // Сворачиваем группу по дате оплаты
-                    Helpers.Exchange.Data.PaysDataGridView.CollapseAllGroups(true);
-                });
             });
         }
 

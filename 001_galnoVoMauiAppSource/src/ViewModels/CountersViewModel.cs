@@ -99,7 +99,7 @@ namespace galnoVo.Maui.AppSource.ViewModels
                     CurrentState = "Empty";
                 }
 
-                foreach(var item in Counters)
+                foreach(var item in Counters ?? [])
                 {
                     // Both dictionaries get the same starting string, so NewVolumes begins equal
                     // to Volumes.

@@ -81,8 +81,9 @@ namespace galnoVo.Maui.AppSource.ViewModels
             if (query != string.Empty)
             {
                 // Case-insensitive substring match on name: "len" matches "Lenina 5". If the full
-                // list has not loaded yet, the currently shown list is used instead.
-                List<AddressModel> filteredAddresses = (fullAddresses ?? Addresses).Where(str => str.name.ToLower().Contains(query.ToLower())).ToList();
+                // list has not loaded yet, the currently shown list is used instead, and with
+                // neither nothing matches.
+                List<AddressModel> filteredAddresses = (fullAddresses ?? Addresses ?? []).Where(str => str.name.ToLower().Contains(query.ToLower())).ToList();
                 this.filteredAddresses = new ObservableCollection<AddressModel>(filteredAddresses);
 
                 Addresses = this.filteredAddresses;

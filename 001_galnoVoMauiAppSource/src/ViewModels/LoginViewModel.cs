@@ -104,7 +104,7 @@ namespace galnoVo.Maui.AppSource.ViewModels
                 MauiSettingsGeneric<SettingsApp>.SaveSettings();
 
                 // Получаем информации об адресах
-                var AddressesList = new List<AccountAddressModel>(_rest.GetAddressesList().Result);
+                var AddressesList = new List<AccountAddressModel>(await _rest.GetAddressesList());
                 
                 // An empty address list sends a new user to the first-address page instead of the
                 // main screen.

@@ -27,9 +27,10 @@ public partial class PayDebtViewModel : ObservableObject
             IsBusy
                 = true;
             await Task.Delay(500);
+            // Fetched here in the background; only the grouping runs on the main thread.
+            var list = await _rest.GetPayDebt();
             Application.Current.Dispatcher.Dispatch(() =>
             {
-                var list = _rest.GetPayDebt().Result;
                 //Группировка Коммуналки
 
                 var gGroupedOKG = list.Where(

@@ -23,6 +23,8 @@ namespace galnoVo.Maui.AppSource.Views
             houseDropDownControl.IsEnabled = true;
             flatDropDownControl.IsEnabled = true;
             passTextField.IsEnabled = true;
+            // The flat in use until a new one is confirmed; back and a confirmed add return to it.
+            SettingsApp.Address_FlatId_Temp = SettingsApp.Address_FlatId;
         }
 
         protected override void OnAppearing()
@@ -73,9 +75,9 @@ namespace galnoVo.Maui.AppSource.Views
                 return;
             }
 
-            // Blocks until the request finishes. An error_code of "1" is treated as a wrong
-            // password; any other value counts as success.
-            resultModels = _rest.AddAddress(this.passTextField.Text).Result;
+            // An error_code of "1" is treated as a wrong password; any other value counts as
+            // success.
+            resultModels = await _rest.AddAddress(this.passTextField.Text);
 
             if (resultModels.error_code == "1")
             {
@@ -85,14 +87,14 @@ namespace galnoVo.Maui.AppSource.Views
             }
             else
             {
-                // On first setup the chosen flat id is already in Address_FlatId. Otherwise the
-                // choice waits in Address_FlatId_Temp and is moved to Address_FlatId only after
-                // the server accepts the password.
+                // On first setup the chosen flat id in Address_FlatId becomes current. Otherwise
+                // the flat in use, kept in Address_FlatId_Temp, stays current and the added one
+                // joins the list.
                 if (SettingsApp.Address_IsFirstTimeAddAddress == true)
                 {
                     // Fetched only after AddAddress succeeds. The lookups below expect the linked
                     // flat to be in this list.
-                    ObservableCollection<AccountAddressModel> GetAddresses = new ObservableCollection<AccountAddressModel>(_rest.GetAddressesList().Result);
+                    ObservableCollection<AccountAddressModel> GetAddresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
 
                     // First() throws if no entry's V matches the flat id.
                     SettingsApp.Address_CurrentAddress = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId).First().Address;
@@ -111,7 +113,7 @@ namespace galnoVo.Maui.AppSource.Views
                 }
                 else
                 {
-                    ObservableCollection<AccountAddressModel> GetAddresses = new ObservableCollection<AccountAddressModel>(_rest.GetAddressesList().Result);
+                    ObservableCollection<AccountAddressModel> GetAddresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
 
                     SettingsApp.Address_CurrentAddress = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().Address;
                     SettingsApp.Address_CurrentCity = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().City;
@@ -125,6 +127,13 @@ namespace galnoVo.Maui.AppSource.Views
                     await Navigation.PopModalAsync();
                 }
             }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            // The system back returns to the flat in use, as the close button does.
+            GoBack_Tapped(this, EventArgs.Empty);
+            return true;
         }
 
         private async void GoBack_Tapped(object sender, EventArgs e)

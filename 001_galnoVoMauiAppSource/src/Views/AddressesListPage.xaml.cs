@@ -19,12 +19,12 @@ public partial class AddressesListPage : ViewBase<AddressesListViewModel>
         viewModel = new AddressesListViewModel(_rest);
     }
 
-    protected override void OnAppearing()
+    protected override async void OnAppearing()
     {
         base.OnAppearing();
 
         //1 Проверим есть ли адреса ЛС у текущего аккаунта. Если нет, создаем страницу FirstTimeAddAddressPage
-        if (new ObservableCollection<AccountAddressModel>(_rest.GetAddressesList().Result).Count == 0)
+        if (new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList()).Count == 0)
         {
             // Every saved address field is blanked so no stale selection survives once the account
             // has no addresses left; the first-address flag then routes setup.

@@ -57,8 +57,9 @@ namespace galnoVo.Maui.AppSource.Views
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) + 100);
                     // The change is always measured against the recorded reading in Volumes, not
                     // the previous button press, so it shows the total of all steps so far. For
-                    // example, pressing +10 then -1 on 100.000 shows +9.00.
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    // example, pressing +10 then -1 on 100.000 shows +9.00. It is rounded to the
+                    // reading's 3 decimals, so +0.1 then -0.1 leaves no change.
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -94,7 +95,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "+10":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) + 10).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) + 10);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -123,7 +124,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "+1":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) + 1).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) + 1);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -152,7 +153,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "+0.1":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) + 0.1).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) + 0.1);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -181,7 +182,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "-100":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) - 100).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) - 100);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -210,7 +211,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "-10":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) - 10).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) - 10);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -239,7 +240,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "-1":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) - 1).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) - 1);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);
@@ -268,7 +269,7 @@ namespace galnoVo.Maui.AppSource.Views
                 case "-0.1":
                     viewModel.NewVolumes[consEntry.ClassId] = (Convert.ToDouble(consEntry.Text) - 0.1).ToString();
                     consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(consEntry.Text) - 0.1);
-                    dif = Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]);
+                    dif = Math.Round(Convert.ToDouble(viewModel.NewVolumes[consEntry.ClassId]) - Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]), 3);
                     if (dif > 0)
                     {
                         difLabel.Text = string.Format("+{0:f2}", dif);

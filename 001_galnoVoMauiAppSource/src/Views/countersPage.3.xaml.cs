@@ -43,9 +43,9 @@ public partial class CountersPage : ContentView
 							Volume = valueCons.Replace(",", "."),
 							Error_Msg = resultModels.error_msg
 						});
-						// Progress is a fraction from 0 to 1. 100 is divided as integers first, so
-						// with 4 counters each step adds 25 * 0.01, giving 0.25, 0.5, 0.75, 1.
-						progress.Report(100 / viewModel.Counters.Count * (i+1) * 0.01);
+						// Progress is a fraction from 0 to 1: with 3 counters each step adds a third,
+						// giving 0.33, 0.67, 1.
+						progress.Report((i+1) / (double)viewModel.Counters.Count);
 						// Yields after each counter so the dialog can redraw the new progress.
 						await Task.Delay(1);
 						// The counter index drives both the progress step and the remaining count

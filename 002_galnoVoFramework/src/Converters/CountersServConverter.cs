@@ -8,9 +8,10 @@ namespace galnoVo.Framework.Converters {
     /// </summary>
     public class CountersServConverter : IValueConverter {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
-            // Empty segments are dropped, so leading slashes are skipped: "/A/B" gives "A".
+            // Empty segments are dropped, so leading slashes are skipped: "/A/B" gives "A", and ""
+            // or "//" gives "".
             string[] arrayValues = (value as string).Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            return arrayValues[0];
+            return arrayValues.Length > 0 ? arrayValues[0] : "";
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) {

@@ -16,7 +16,7 @@ namespace galnoVo.Framework.Converters {
             if (periodCode == "999999") {
                 return periodCode;
             }
-            if (re.IsMatch(periodCode)) {
+            if (periodCode != null && re.IsMatch(periodCode)) {
                 return "000000";
             }
             return "Ext";
