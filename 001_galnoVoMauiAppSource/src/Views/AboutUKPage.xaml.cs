@@ -3,7 +3,7 @@ namespace galnoVo.Maui.AppSource.Views;
 public partial class AboutUKPage : ContentView
 {
 	/// <summary>
-	/// InitializeComponent (AboutUKPage.g.cs) builds the page in code with its AboutUKViewModel.
+	/// InitializeComponent (AboutUKPage.Layout.cs) builds the page in code with its AboutUKViewModel.
 	/// </summary>
 	public AboutUKPage()
 	{

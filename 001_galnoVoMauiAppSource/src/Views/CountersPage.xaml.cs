@@ -319,8 +319,8 @@ namespace galnoVo.Maui.AppSource.Views
         }
 
         /// <summary>
-        /// Sends the pending readings through the loop in countersPage.3: one meter at a time, in
-        /// list order, under the loading dialog.
+        /// Sends the pending readings through the loop in CountersPage.SendReadings.cs: one meter
+        /// at a time, in list order, under the loading dialog.
         /// </summary>
         private async Task SetCountersValues()
         {
