@@ -67,13 +67,13 @@ namespace galnoVo.Maui.AppSource.Services
             var json = JsonConvert.SerializeObject(new SignUpContent { Method = "mobcreate", Login = login, Password = password });
 
             //Add data to request
-            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
 
             string apiUrl = ApiUrl;
 
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), contentLength);
+            var result = await client.PostAsync(new Uri(apiUrl), content);
 
             // Any status other than 200 gives null rather than an exception; callers must handle
             // null.
@@ -93,12 +93,12 @@ namespace galnoVo.Maui.AppSource.Services
             string json = JsonConvert.SerializeObject(new SignInContent { Method = "mobauth", Login = login, Password = password });
 
             //Add data to request
-            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
 
             string apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), contentLength);
+            var result = await client.PostAsync(new Uri(apiUrl), content);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -178,12 +178,12 @@ namespace galnoVo.Maui.AppSource.Services
             var json = JsonConvert.SerializeObject(new AddAddressContent { Method = "mobadd", FlatId = SettingsApp.Address_FlatId, Token = (await GetAccessToken()).Token, Password = password });
 
             //Add data to request
-            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
 
             string apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
+            var result = await client.PostAsync(new Uri(apiUrl), content).ConfigureAwait(false);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -435,12 +435,12 @@ namespace galnoVo.Maui.AppSource.Services
             // either "name" or "mail".
             var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userName, Token = (await GetAccessToken()).Token, UserInfoType = "name"});
             
-            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
 
             var apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
+            var result = await client.PostAsync(new Uri(apiUrl), content).ConfigureAwait(false);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -454,12 +454,12 @@ namespace galnoVo.Maui.AppSource.Services
         {
             var json = JsonConvert.SerializeObject(new UserContent { Method = "setuinfo", UserInfo = userEmail, Token = (await GetAccessToken()).Token, UserInfoType = "mail"});
             
-            var contentLength = new StringContent(json, Encoding.UTF8, "application/json");
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
 
             var apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), contentLength).ConfigureAwait(false);
+            var result = await client.PostAsync(new Uri(apiUrl), content).ConfigureAwait(false);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {

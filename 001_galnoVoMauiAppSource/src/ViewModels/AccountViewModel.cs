@@ -29,13 +29,13 @@ public partial class AccountViewModel : ViewModels.Base.AppViewModelBase
         Name = SettingsApp.User_Name == "" ? "Введите имя" : SettingsApp.User_Name;
         Email = SettingsApp.User_Email == "" ? "Введите Email" : SettingsApp.User_Email;
 
-        // PopulateData creates MenuClickedCommand and CommandInit fills the menu items.
-        PopulateData();
+        // CommandInit creates MenuClickedCommand and PopulateData fills the menu items.
         CommandInit();
+        PopulateData();
     }
 
     [Obsolete]
-    private void CommandInit()
+    private void PopulateData()
     {
         MenuItems = new ObservableCollection<AccountMenuModel>();
 
@@ -46,7 +46,7 @@ public partial class AccountViewModel : ViewModels.Base.AppViewModelBase
         MenuItems.Add(new AccountMenuModel() {Id = 2, Title = LocalizationResourceManager.Translate("StringPrivacyPolicy"), Icon = "\uE5FA"});
     }
 
-    private void PopulateData()
+    private void CommandInit()
     {
         MenuClickedCommand =
             new Command<AccountMenuModel>(item =>

@@ -104,18 +104,18 @@ namespace galnoVo.Maui.AppSource.ViewModels
                 MauiSettingsGeneric<SettingsApp>.SaveSettings();
 
                 // Получаем информации об адресах
-                var AddressesList = new List<AccountAddressModel>(await _rest.GetAddressesList());
+                var addressesList = new List<AccountAddressModel>(await _rest.GetAddressesList());
                 
                 // An empty address list sends a new user to the first-address page instead of the
                 // main screen.
-                if (AddressesList.Count != 0)
+                if (addressesList.Count != 0)
                 {
-                    SettingsApp.Address_FlatId = AddressesList.First().V;             // Айди адреса
+                    SettingsApp.Address_FlatId = addressesList.First().V;             // Айди адреса
                     // The address, city and Flsk all come from the entry whose V was just stored.
-                    SettingsApp.Address_CurrentAddress = AddressesList.Where(x => x.V == SettingsApp.Address_FlatId).First().Address;     // Улица, номер дома, номер квартиры
+                    SettingsApp.Address_CurrentAddress = addressesList.Where(x => x.V == SettingsApp.Address_FlatId).First().Address;     // Улица, номер дома, номер квартиры
 
-                    SettingsApp.Address_CurrentCity = AddressesList.Where(x => x.V == SettingsApp.Address_FlatId).First().City;          // Город
-                    SettingsApp.Address_CurrentFlsk = AddressesList.Where(x => x.V == SettingsApp.Address_FlatId).First().Flsk;
+                    SettingsApp.Address_CurrentCity = addressesList.Where(x => x.V == SettingsApp.Address_FlatId).First().City;          // Город
+                    SettingsApp.Address_CurrentFlsk = addressesList.Where(x => x.V == SettingsApp.Address_FlatId).First().Flsk;
 
                     // Saved before MainPage is created, because MainViewModel reads these settings
                     // once in its constructor.

@@ -94,12 +94,12 @@ namespace galnoVo.Maui.AppSource.Views
                 {
                     // Fetched only after AddAddress succeeds. The lookups below expect the linked
                     // flat to be in this list.
-                    ObservableCollection<AccountAddressModel> GetAddresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
+                    ObservableCollection<AccountAddressModel> addresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
 
                     // First() throws if no entry's V matches the flat id.
-                    SettingsApp.Address_CurrentAddress = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId).First().Address;
-                    SettingsApp.Address_CurrentCity = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId).First().City;
-                    SettingsApp.Address_CurrentFlsk = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId).First().Flsk;
+                    SettingsApp.Address_CurrentAddress = addresses.Where(n => n.V == SettingsApp.Address_FlatId).First().Address;
+                    SettingsApp.Address_CurrentCity = addresses.Where(n => n.V == SettingsApp.Address_FlatId).First().City;
+                    SettingsApp.Address_CurrentFlsk = addresses.Where(n => n.V == SettingsApp.Address_FlatId).First().Flsk;
 
                     // Street and house ids are cleared; only the flat id is kept.
                     SettingsApp.Address_StreetId = "";
@@ -113,11 +113,11 @@ namespace galnoVo.Maui.AppSource.Views
                 }
                 else
                 {
-                    ObservableCollection<AccountAddressModel> GetAddresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
+                    ObservableCollection<AccountAddressModel> addresses = new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList());
 
-                    SettingsApp.Address_CurrentAddress = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().Address;
-                    SettingsApp.Address_CurrentCity = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().City;
-                    SettingsApp.Address_CurrentFlsk = GetAddresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().Flsk;
+                    SettingsApp.Address_CurrentAddress = addresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().Address;
+                    SettingsApp.Address_CurrentCity = addresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().City;
+                    SettingsApp.Address_CurrentFlsk = addresses.Where(n => n.V == SettingsApp.Address_FlatId_Temp).First().Flsk;
                     SettingsApp.Address_FlatId = SettingsApp.Address_FlatId_Temp;
                     SettingsApp.Address_FlatId_Temp = "";
                     SettingsApp.Address_StreetId = "";

@@ -11,7 +11,7 @@ public partial class CountersPage : ContentView
     /// NewVolumes, Volumes and Counters, and its grandparent must hold the named difLabel,
     /// consumptionLabel and abordImageButton.
     /// </summary>
-    private async void TapGestureRecognizer_Tapped(object sender, TappedEventArgs e)
+    private async void ReadingLabel_Tapped(object sender, TappedEventArgs e)
     {
         CountersViewModel viewModel = BindingContext as CountersViewModel;
         Label consEntry = sender as Label;

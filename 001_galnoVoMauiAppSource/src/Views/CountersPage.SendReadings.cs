@@ -29,28 +29,28 @@ public partial class CountersPage : ContentView
                 Loading.Instance.SetMessage(LocalizationResourceManager.Translate("MessageSendReadings"));
 
                 // Counters are sent one at a time, in list order, each awaited before the next.
-                foreach (var json in viewModel.Counters)
+                foreach (var counter in viewModel.Counters)
                 {
                     
-                    var valueCons = GetCons(json.Counter_id);
+                    var valueCons = GetCons(counter.Counter_id);
 						/// Передаем название колонки счетчика, из таблицы json-объектов
-						resultModels = await _rest.SetCounters(valueCons, viewModel.Counters.Count - i, json.Crc, json.Counter_id);
+						resultModels = await _rest.SetCounters(valueCons, viewModel.Counters.Count - counterIndex, counter.Crc, counter.Counter_id);
 
 						/// Выводим на экран результат отправки данных, по каждому счетчику по отдельности, GUID, ошибки сервера
 						Results.Add(new CountersResultsPopupModel
 						{
-							CounterId = json.Counter_number,
+							CounterId = counter.Counter_number,
 							Volume = valueCons.Replace(",", "."),
 							Error_Msg = resultModels.error_msg
 						});
 						// Progress is a fraction from 0 to 1: with 3 counters each step adds a third,
 						// giving 0.33, 0.67, 1.
-						progress.Report((i+1) / (double)viewModel.Counters.Count);
+						progress.Report((counterIndex+1) / (double)viewModel.Counters.Count);
 						// Yields after each counter so the dialog can redraw the new progress.
 						await Task.Delay(1);
 						// The counter index drives both the progress step and the remaining count
 						// sent with each request.
-						i++;
+						counterIndex++;
                 }
             });
     }

@@ -18,7 +18,7 @@ namespace galnoVo.Maui.AppSource.Views
         /// <summary>
         /// Reset to zero after each confirm.
         /// </summary>
-        private int i;
+        private int counterIndex;
         private double dif;
         private double consumptionCurrentMonth;
         /// <summary>
@@ -37,18 +37,18 @@ namespace galnoVo.Maui.AppSource.Views
         private void ConsBtnClicked(object sender, EventArgs e)
         {
 
-            var but = sender as Button;
+            var button = sender as Button;
 
             // The controls of one meter row are found through the button's grandparent, so the row
             // layout must keep the labels and the reset button two levels above the step buttons.
-            var consEntry = (but.Parent.Parent.FindByName("consEntry") as Label);
-            var difLabel = (but.Parent.Parent.FindByName("difLabel") as Label);
-            var consLabel = (but.Parent.Parent.FindByName("consumptionLabel") as Label);
-            var abordButton = (but.Parent.Parent.FindByName("abordImageButton") as ImageButton);
+            var consEntry = (button.Parent.Parent.FindByName("consEntry") as Label);
+            var difLabel = (button.Parent.Parent.FindByName("difLabel") as Label);
+            var consLabel = (button.Parent.Parent.FindByName("consumptionLabel") as Label);
+            var abordButton = (button.Parent.Parent.FindByName("abordImageButton") as ImageButton);
             var viewModel = (this.BindingContext as CountersViewModel);
             // The button's ClassId picks the step. An unknown ClassId matches no case and the
             // press does nothing.
-            switch (but.ClassId.ToString())
+            switch (button.ClassId.ToString())
             {
                 case "+100":
                     // NewVolumes is keyed by the meter id held in the label's ClassId, and both
@@ -314,7 +314,7 @@ namespace galnoVo.Maui.AppSource.Views
             viewModel.GetCounters();
             this.BindingContext = viewModel;
             // Results is cleared only after the popup has shown it.
-            i = 0;
+            counterIndex = 0;
             Results.Clear();
         }
 
@@ -345,18 +345,18 @@ namespace galnoVo.Maui.AppSource.Views
         private void abordImageButton_Clicked(object sender, EventArgs e)
         {
             var viewModel = this.BindingContext as CountersViewModel;
-            var but = sender as ImageButton;
+            var button = sender as ImageButton;
             // Here the labels are searched from the reset button's parent, but the usage label is
             // searched one level higher, so the row layout has to match both paths.
-            var consEntry = (but.Parent.FindByName("consEntry") as Label);
-            var difLabel = (but.Parent.FindByName("difLabel") as Label);
-            var consLabel = (but.Parent.Parent.FindByName("consumptionLabel") as Label);
+            var consEntry = (button.Parent.FindByName("consEntry") as Label);
+            var difLabel = (button.Parent.FindByName("difLabel") as Label);
+            var consLabel = (button.Parent.Parent.FindByName("consumptionLabel") as Label);
             viewModel.NewVolumes[consEntry.ClassId] = viewModel.Volumes[consEntry.ClassId];
             // The same six-digit, three-decimal format as the step buttons, so later presses can
             // parse the text.
             consEntry.Text = string.Format("{0:000000.000}", Convert.ToDouble(viewModel.Volumes[consEntry.ClassId]));
             difLabel.Text = "";
-            but.IsVisible = false;
+            button.IsVisible = false;
             consLabel.IsVisible = false;
         }
 

@@ -12,7 +12,7 @@ public partial class FirstTimeAddAddressPage : ContentPage
     /// <summary>
     /// Bound by XAML Clicked; rename both together.
     /// </summary>
-    async void SimpleButton_Clicked(object sender, EventArgs e)
+    async void AddAddressButton_Clicked(object sender, EventArgs e)
     {
         // Each tap pushes a new modal AddAddressPage.
         await Navigation.PushModalAsync(new AddAddressPage());

@@ -11,7 +11,7 @@ namespace galnoVo.Maui.AppSource.Views
 {
     public partial class PayDebtPage
     {
-        private sealed partial class cp
+        private sealed partial class DebtCardTemplate
         {
             internal PayDebtPage root;
 

@@ -60,7 +60,7 @@ public partial class PayDebtPage : ContentPage
             Span = 1,
             VerticalItemSpacing = 15
         };
-        debtsView.ItemTemplate = new DataTemplate(new cp { root = this }.LoadDataTemplate);
+        debtsView.ItemTemplate = new DataTemplate(new DebtCardTemplate { root = this }.LoadDataTemplate);
 
         debtsGrid.Children.Add(debtsView);
         rootGrid.Children.Add(debtsGrid);

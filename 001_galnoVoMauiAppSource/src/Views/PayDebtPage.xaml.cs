@@ -140,12 +140,12 @@ public partial class PayDebtPage : ContentPage
             payDebtModels = response;
             PayDebtModels = payDebtModels;
         });
-        string TinkoffStatus = await PopupAction.DisplayPopup(new PrepayPage(PayDebtModels));
+        string paymentType = await PopupAction.DisplayPopup(new PrepayPage(PayDebtModels));
         // The confirmation popup returns the string "false" when the user backs out; any other
         // value is passed on to the payment request.
-        if (TinkoffStatus == "false")
+        if (paymentType == "false")
             return;
-        PaymentLinks = await _rest.SetMkPay(PayDebtSumEntry.Value, TinkoffStatus, periods, exts);
+        PaymentLinks = await _rest.SetMkPay(PayDebtSumEntry.Value, paymentType, periods, exts);
         Uri uri = new Uri(PaymentLinks.link);
         await Browser.Default.OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
     }
