@@ -68,7 +68,7 @@ public partial class AddressPickerControlView : BasePopupPage
         SearchBar.IsEnabled = false;
         SearchBar.IsEnabled = true;
 
-        PopupAction.ClosePopup((object)item);
+        PopupAction.ClosePopup(item);
     }
 
     private async void CloseButton_Clicked(object sender, EventArgs e)

@@ -20,8 +20,8 @@ public class SumToSumFineConverter : IValueConverter
 
         foreach (var item in collection)
         {
-            sum += (((PayDebtModel)item).Sum);
-            sumFine += (((PayDebtModel)item).Fine);
+            sum += ((PayDebtModel)item).Sum;
+            sumFine += ((PayDebtModel)item).Fine;
         }
 
         return string.Format("Сумма: {0}, Пеня: {1}",

@@ -40,7 +40,7 @@ namespace galnoVo.Maui.AppSource.Models
         /// </summary>
         public string Consumption
         {
-            get { return $"{Volume.ToString()} {Unit}"; }
+            get { return $"{Volume} {Unit}"; }
         }
 
         #endregion

@@ -90,13 +90,9 @@ namespace galnoVo.Maui.AppSource.Models
 
         public double Min_val { get; }
 
-        /// <summary>
-        /// Counter is already a double, so the conversion returns the same number. For example,
-        /// 12.5 stays 12.5.
-        /// </summary>
         public double Counter_Format
         {
-            get { return Convert.ToDouble(Counter); }
+            get { return Counter; }
         }
     }
 }

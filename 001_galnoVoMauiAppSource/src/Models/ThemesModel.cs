@@ -6,14 +6,11 @@ namespace galnoVo.Maui.AppSource.Models;
 
 public partial class ThemesModel : INotifyPropertyChanged
 {
-    // Declare the event
     public event PropertyChangedEventHandler PropertyChanged;
 
-    // Backing fields
     private bool _isSelected;
     private string _flag;
 
-    // Properties
     public string SystemName { get; set; }
     public string Name { get; set; }
     public string Description { get; set; }
@@ -52,7 +49,6 @@ public partial class ThemesModel : INotifyPropertyChanged
         }
     }
 
-    // RelayCommand
     [RelayCommand]
     public async Task SetTheme(object obj)
     {
@@ -65,7 +61,6 @@ public partial class ThemesModel : INotifyPropertyChanged
         await Task.Delay(500);
     }
 
-    // Helper method to trigger the event
     protected virtual void OnPropertyChanged(string propertyName)
     {
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -12,15 +12,9 @@ namespace galnoVo.Maui.AppSource.Services
 {
     public class RestService : IRestService
     {
-        string webUrlSignUp;
-
-        string webUrlSignIn;
-
         string webUrlGetToken;
 
         string webUrlGetAddress;
-
-        string webUrlAddAddress;
 
         string webUrlDeleteAddress;
 
@@ -44,10 +38,6 @@ namespace galnoVo.Maui.AppSource.Services
 
         string webUrlGetUKInfo;
 
-        string webUrlSetUserName;
-
-        string webUrlSetUserEmail;
-
         string periodString;
 
         string extsString;
@@ -69,11 +59,9 @@ namespace galnoVo.Maui.AppSource.Services
             //Add data to request
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 
-            string apiUrl = ApiUrl;
-
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), content);
+            var result = await client.PostAsync(new Uri(ApiUrl), content);
 
             // Any status other than 200 gives null rather than an exception; callers must handle
             // null.
@@ -95,10 +83,9 @@ namespace galnoVo.Maui.AppSource.Services
             //Add data to request
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 
-            string apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), content);
+            var result = await client.PostAsync(new Uri(ApiUrl), content);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -180,10 +167,9 @@ namespace galnoVo.Maui.AppSource.Services
             //Add data to request
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 
-            string apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), content).ConfigureAwait(false);
+            var result = await client.PostAsync(new Uri(ApiUrl), content).ConfigureAwait(false);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -324,7 +310,7 @@ namespace galnoVo.Maui.AppSource.Services
         {
             // volume comes in as text that may use a comma as the decimal separator; it is sent
             // with a dot, so "12,5" becomes "12.5".
-            webUrlSetCounters = $"{ApiUrl}?t=setcounter&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&volume={volume.ToString().Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
+            webUrlSetCounters = $"{ApiUrl}?t=setcounter&k={(await GetAccessToken()).Token}&v={SettingsApp.Address_FlatId}&volume={volume.Replace(",", ".")}&num={num}&crc={crc}&counterid={counterId}";
             
             using var client = new HttpClient();
             var result = await client.GetAsync(webUrlSetCounters);
@@ -437,10 +423,9 @@ namespace galnoVo.Maui.AppSource.Services
             
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), content).ConfigureAwait(false);
+            var result = await client.PostAsync(new Uri(ApiUrl), content).ConfigureAwait(false);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
@@ -456,10 +441,9 @@ namespace galnoVo.Maui.AppSource.Services
             
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var apiUrl = ApiUrl;
             using var client = new HttpClient();
 
-            var result = await client.PostAsync(new Uri(apiUrl), content).ConfigureAwait(false);
+            var result = await client.PostAsync(new Uri(ApiUrl), content).ConfigureAwait(false);
 
             if (result.StatusCode == HttpStatusCode.OK)
             {

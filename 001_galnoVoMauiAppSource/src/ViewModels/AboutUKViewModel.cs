@@ -123,8 +123,7 @@ public partial class AboutUKViewModel : ObservableObject
         {
             // The stored value becomes the host of an http URI with the default port, so it has to
             // be a bare host name.
-            UriBuilder uriBuilder = new UriBuilder("http", site.Value);
-            Uri uri = uriBuilder.Uri;
+            Uri uri = new UriBuilder("http", site.Value).Uri;
             await Browser.Default.OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
         }
     }

@@ -109,7 +109,7 @@ public partial class AddressesListViewModel : AppViewModelBase
 
                 if (resultModels.error_code == "1")
                 {
-                    var emptyPopupAction = await Framework.Controls.Popups.PopupAction.DisplayPopup(new Views.Popups.ActionWarningPopup(Resources.Translations.LocalizationResourceManager.Translate("ActionWarningSomethingWrong")));
+                    await Framework.Controls.Popups.PopupAction.DisplayPopup(new Views.Popups.ActionWarningPopup(Resources.Translations.LocalizationResourceManager.Translate("ActionWarningSomethingWrong")));
 
                     return;
                 }

@@ -24,8 +24,7 @@ public partial class PayDebtViewModel : ObservableObject
     {
         Task.Run(async () =>
         {
-            IsBusy
-                = true;
+            IsBusy = true;
             await Task.Delay(500);
             // Fetched here in the background; only the grouping runs on the main thread.
             var list = await _rest.GetPayDebt();
@@ -51,8 +50,7 @@ public partial class PayDebtViewModel : ObservableObject
                 PayDebtModelsGrouped = new ObservableCollection<Grouping<string, PayDebtModel>>(gGroupedOKG.Union(gGroupedOrgs).ToList());
                 // The detailed list holds every row, including any left out of both groupings.
                 PayDebtModelDetailed = list;
-                IsBusy
-                    = false;
+                IsBusy = false;
             });
         });
     }

@@ -23,7 +23,7 @@ public partial class AddressesListPage : ViewBase<AddressesListViewModel>
     {
         base.OnAppearing();
 
-        //1 Проверим есть ли адреса ЛС у текущего аккаунта. Если нет, создаем страницу FirstTimeAddAddressPage
+        // Проверим есть ли адреса ЛС у текущего аккаунта. Если нет, создаем страницу FirstTimeAddAddressPage
         if (new ObservableCollection<AccountAddressModel>(await _rest.GetAddressesList()).Count == 0)
         {
             // Every saved address field is blanked so no stale selection survives once the account

@@ -22,8 +22,7 @@ public partial class CountersPage : ContentView
         {
             // The popup opens with the current label value, so the label text must parse as a
             // double.
-            object obj = await PopupAction.DisplayPopup(new CountersChangeReadingsPopup(Convert.ToDouble(consEntry.Text)));
-            string val = (string)obj;
+            string val = await PopupAction.DisplayPopup(new CountersChangeReadingsPopup(Convert.ToDouble(consEntry.Text)));
             // An empty string from the popup (or none, when back closes it) leaves the reading and
             // labels unchanged.
             if (!string.IsNullOrEmpty(val))

@@ -18,8 +18,6 @@ public partial class CountersPage : ContentView
 {
     private async Task OnAddCounterValuesClicked(object sender, EventArgs e)
     {
-	   {
-            
             var viewModel = (CountersViewModel)BindingContext;
             await Loading.Instance.StartAsync(async progress =>
             {
@@ -53,7 +51,6 @@ public partial class CountersPage : ContentView
 						counterIndex++;
                 }
             });
-    }
 
 	}
 }

@@ -48,7 +48,7 @@ namespace galnoVo.Maui.AppSource.Views
             var viewModel = (this.BindingContext as CountersViewModel);
             // The button's ClassId picks the step. An unknown ClassId matches no case and the
             // press does nothing.
-            switch (button.ClassId.ToString())
+            switch (button.ClassId)
             {
                 case "+100":
                     // NewVolumes is keyed by the meter id held in the label's ClassId, and both

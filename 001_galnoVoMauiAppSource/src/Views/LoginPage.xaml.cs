@@ -1,3 +1,4 @@
+using galnoVo.Maui.AppSource.Helpers;
 using galnoVo.Maui.AppSource.ViewModels;
 
 namespace galnoVo.Maui.AppSource.Views;
@@ -34,8 +35,8 @@ public partial class LoginPage : Base.ViewBase<LoginViewModel>
 	{
 		// Animations are not awaited, so translations and fades run together and a new swipe can
 		// start before the last one ends.
-		Translate(0, ((int)(grid.HeightRequest * 0.39)), grid, 1200);
-		Translate(0, -((int)(image.HeightRequest * 0.47)), image, 1200);
+		Translate(0, ((int)(grid.HeightRequest * 0.39)), grid, Constants.LongDuration);
+		Translate(0, -((int)(image.HeightRequest * 0.47)), image, Constants.LongDuration);
 
         Fade(1, signInRectangle, 1000);
         Fade(1, signUpRectangle, 1000);
@@ -48,7 +49,7 @@ public partial class LoginPage : Base.ViewBase<LoginViewModel>
 	private void OnSwipedDown(object sender, SwipedEventArgs e)
 	{
 		// Uses the same offset as SetViewPositions so a swipe down restores the start position.
-		Translate(0, (int)(grid.HeightRequest - 40), grid, 1200);
+		Translate(0, (int)(grid.HeightRequest - 40), grid, Constants.LongDuration);
 
         Fade(0, signInRectangle, 1000);
         Fade(0, signUpRectangle, 1000);
@@ -57,7 +58,7 @@ public partial class LoginPage : Base.ViewBase<LoginViewModel>
         Fade(0, labelHello, 1000);
         Fade(1, labelSwap, 1000);
 
-        Translate(0, 0, image, 1200);
+        Translate(0, 0, image, Constants.LongDuration);
     }
 
 	private void Translate(double x, double y, VisualElement view, uint translateLength = 1500)

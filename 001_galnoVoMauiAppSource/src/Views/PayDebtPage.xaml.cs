@@ -14,7 +14,6 @@ public partial class PayDebtPage : ContentPage
 
     private readonly IRestService _rest = DependencyService.Get<IRestService>();
 
-    public ObservableCollection<PayDebtModel> payDebtModels { get; set; }
     public ObservableCollection<PayDebtModel> PayDebtModels { get; set; }
     public List<PayDebtModel> payDebtDetailed;
     public List<PayDebtModel> selectedDebts;
@@ -83,7 +82,7 @@ public partial class PayDebtPage : ContentPage
                         extsList.Add(p.Serv + "_" + p.Dogovor);
                     if (p.Period != "999999")
                         periodsList.Add(p.Period);
-                       sum += (double)p.Sum;
+                       sum += p.Sum;
                 }
             }
             else
@@ -97,12 +96,12 @@ public partial class PayDebtPage : ContentPage
                         extsList.Remove(p.Serv + "_" + p.Dogovor);
                     if (p.Period != "999999")
                         periodsList.Remove(p.Period);
-                    sum -= (double)p.Sum;
+                    sum -= p.Sum;
                 }
             }
             // The total is shown as an absolute value rounded to 2 places, so a net credit still
             // appears as a positive amount.
-            PayDebtSumEntry.Value = (decimal?)Math.Abs(Math.Round((decimal)sum, 2));            
+            PayDebtSumEntry.Value = Math.Abs(Math.Round((decimal)sum, 2));            
         }
     }
     /// <summary>
@@ -136,9 +135,7 @@ public partial class PayDebtPage : ContentPage
         }
         await Task.Run(async () =>
         {
-            ObservableCollection<PayDebtModel> response = await _rest.SetPrepay(sum, periods, exts);
-            payDebtModels = response;
-            PayDebtModels = payDebtModels;
+            PayDebtModels = await _rest.SetPrepay(sum, periods, exts);
         });
         string paymentType = await PopupAction.DisplayPopup(new PrepayPage(PayDebtModels));
         // The confirmation popup returns the string "false" when the user backs out; any other
