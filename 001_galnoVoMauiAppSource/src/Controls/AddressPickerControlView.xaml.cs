@@ -44,20 +44,20 @@ public partial class AddressPickerControlView : BasePopupPage
         // The selected item is returned to the caller as the popup result.
         var item = e.SelectedItem;
 
-        var item_data = item as AddressModel;
+        var address = item as AddressModel;
 
         switch (this.AddressType)
         {
             case AddressType.Street:
-                SettingsApp.Address_StreetId = item_data.id.ToString();
+                SettingsApp.Address_StreetId = address.id.ToString();
                 break;
             case AddressType.House:
-                SettingsApp.Address_HouseId = item_data.id.ToString();
+                SettingsApp.Address_HouseId = address.id.ToString();
                 break;
             case AddressType.Flat:
                 // The flat the page opened with stays in Address_FlatId_Temp (AddAddressPage keeps
                 // it there), so a second pick does not take the place of the confirmed flat.
-                SettingsApp.Address_FlatId = item_data.id.ToString();
+                SettingsApp.Address_FlatId = address.id.ToString();
                 break;
         }
 
