@@ -64,6 +64,8 @@ public class MainPageTests
         Assert.Contains("Номер платежа: 548120", screen);
         Assert.Contains("Номер платежа: 561377", screen);
         Assert.Contains("Номер платежа: 561378", screen);
+        Assert.Contains($"Дата: {new DateTime(2025, 3, 10, 10, 30, 0)}\nНомер платежа: 548120", screen);
+        Assert.DoesNotContain("20250310103000", screen);
 
         foreach (var field in fields)
             app.Do($"type {field}");
